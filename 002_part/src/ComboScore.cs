@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; attaching it adds no behaviour.
+/// </summary>
+[System.Serializable]
+public class ComboScore : MonoBehaviour {
+
+}
