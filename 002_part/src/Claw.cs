@@ -19,7 +19,7 @@ public class Claw : MonoBehaviour {
     /// Lunge, close after 0.2 seconds, grab after another 0.1, destroy after 0.4, then park the
     /// claw far above the scene.
     /// </summary>
-    IEnumerator Engage(GameObject obj) {
+    public IEnumerator Engage(GameObject obj) {
         myClaw.animation.Play("ClawIdle");
         animation.Play("ClawLunge");
         yield return new WaitForSeconds(0.2f);

@@ -7,7 +7,7 @@ public class PlayerPrefManager : MonoBehaviour
 	public option gameType;
 	public LevelSelectCUTSCENE[] cutsceneButtons;
 	public LevelSelect[] levelButtons;
-	public MapController mapControl;
+	public MapController2 mapControl;
 	public GameObject tutorialFinger;
 	public Animation introButtonFlash;
 	int levelCount;
