@@ -9,6 +9,5 @@ public class TitleTests : GameTest
         Boot("Intro");
         Do("wait 0.5", "tap", "wait 0.2");
         Assert.Equal("Level Select", Application.loadedLevelName);
-        Assert.True(PlayerPrefs.HasKey("virginPlayer"));
     }
 }

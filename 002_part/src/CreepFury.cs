@@ -286,7 +286,11 @@ public class CreepFury : MonoBehaviour {
 	
 	public virtual IEnumerator GetPinkBombed (Transform pinkMaster) {
 		pinkKill = true;
-		rainbow = false;
+		if (rainbow) {
+			rainbow = false;
+			Globals.fX.RemoveRainbow ();
+			Globals.spawner.OrbCountMinus ();
+		}
 		float speed = 0;
 		// The pull starts at zero speed and adds 0.3 per frame, so it accelerates until within
 		// pinkProxy of the master, then dies without the splash ring because pinkKill is set.
@@ -327,9 +331,11 @@ public class CreepFury : MonoBehaviour {
 			// The grabbed piece is only stretched and replaced here; it isn't destroyed in this
 			// method.
 			yield return new WaitForSeconds (0.35f);
-			rainbow = false;
-			Globals.fX.RemoveRainbow ();
-			Globals.spawner.OrbCountMinus ();
+			if (rainbow) {
+				rainbow = false;
+				Globals.fX.RemoveRainbow ();
+				Globals.spawner.OrbCountMinus ();
+			}
 			Globals.fX.ClawParticle (transform);
 			transform.localScale = new Vector3 (transform.localScale.x, 1, transform.localScale.z);
 			tempParent.SpawnCreep2 ();

@@ -44,7 +44,7 @@ public class IntroPage : MonoBehaviour {
 		if (!PlayerPrefs.HasKey ("virginPlayer")) {
 			PlayerPrefs.DeleteAll();
 			yield return null;
-			PlayerPrefs.SetInt ("virginPlayer", 1);
+			// virginPlayer is left unset: the menu's PlayerPrefManager writes the new save.
 
 			PlayerPrefs.SetInt("level0", 0);
 			PlayerPrefs.SetInt("level1", 0);

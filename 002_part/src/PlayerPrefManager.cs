@@ -60,8 +60,8 @@ public class PlayerPrefManager : MonoBehaviour
 		PlayerPrefs.SetInt ("cutscene7", 0);
 		PlayerPrefs.SetInt ("cutscene8", 0);
 
-		// Each level button gets one stars key and one virginLevel key, indexed from 0.
-		for(int i = 0 ; i < levelCount ; i++)
+		// Each level button gets one stars key and one virginLevel key, for level numbers 1 to levelCount.
+		for(int i = 1 ; i <= levelCount ; i++)
 		{
 			PlayerPrefs.SetInt("starsInLevel" + i, 0);
 			PlayerPrefs.SetInt("virginLevel" + i, 0);
@@ -89,7 +89,7 @@ public class PlayerPrefManager : MonoBehaviour
 		// Stores one more than the number of levels, for example 31 when there are 30 buttons.
 		PlayerPrefs.SetInt ("levelReached", levelCount + 1);
 
-		for(int i = 0 ; i < levelCount ; i++)
+		for(int i = 1 ; i <= levelCount ; i++)
 			PlayerPrefs.SetInt("starsInLevel" + i, 0);
 
 		PlayerPrefs.SetInt ("finishedGame", 0);

@@ -57,7 +57,7 @@ public class RepairMaster : MonoBehaviour
 				Color col = pie[i].color;
 				col.a = 1f;
 				pie[i].color = col;
-				virusSprite.name = virus[i];
+				virusSprite.spriteName = virus[i];
 			}
 			else
 			{

@@ -156,7 +156,7 @@ public class TimerSystem : MonoBehaviour {
 		}
 	}
 
-	void Update(){ if(Input.GetKeyDown(KeyCode.O)){ ActivateWinPanel(4); } }
+	void Update(){ if(Input.GetKeyDown(KeyCode.O)){ StartCoroutine(ActivateWinPanel(4)); } }
 
 	void CheckIfSimulation(){
 		switch(thisLevel)
