@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Drives the blue beam ring and the yellow slicer light. Update is empty here, so input handling
-/// only runs in the keyboard variant.
+/// Drives the blue beam ring and the yellow slicer light, and taps the creep under a lifted finger.
 /// </summary>
 public class TapKillSlicer : MonoBehaviour 
 {
@@ -100,8 +99,17 @@ public class TapKillSlicer : MonoBehaviour
 
 	void Update()
 	{
-
-
+		// The tap lands when the finger lifts; taps while the ball turns are ignored.
+		if(Globals.gameActive && !MASTERSCRIPT.ballRotating && Input.touchCount > 0)
+		{
+			theTap = Input.GetTouch(0);
+			if(theTap.phase == TouchPhase.Ended)
+			{
+				ray = Camera.main.ScreenPointToRay(theTap.position);
+				if(Physics.Raycast(ray, out hit, 7.3f, tapMask))
+					hit.collider.gameObject.SendMessage("TouchTap");
+			}
+		}
 	}
 
 
