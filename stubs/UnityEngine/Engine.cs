@@ -104,9 +104,10 @@ namespace UnityEngine
             foreach (var g in objects.Where(g => g.transform.parent == null).ToList()) Activate(g);
         }
 
-        /// <summary>The application quits: OnApplicationQuit to every script, and the saved values are written.</summary>
+        /// <summary>The app closes as on a phone: it is paused (OnApplicationPause), then quits (OnApplicationQuit); the saved values are written.</summary>
         public static void QuitApplication()
         {
+            PauseApplication(true);
             foreach (var m in Scripts()) Messages.Call(m, "OnApplicationQuit", null, false);
             PlayerPrefs.Save();
         }
