@@ -24,7 +24,7 @@ public static class Commands
             case "drag": Drag(new Vector2(Number(w, 1), Number(w, 2)), w.Length > 3 ? (int)Number(w, 3) : 1); break;
             case "mdrag": MouseDrag(new Vector2(Number(w, 1), Number(w, 2))); break;
             case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w.Length > 2 ? Number(w, 2) : 0); break;
-            case "button": Click(Find(w[1])); break;
+            case "button": Click(Find(string.Join(" ", w.Skip(1)))); break;
             case "pick": Pick(Find(w[1]), string.Join(" ", w.Skip(2))); break;
             case "center": Center(w[1]); break;
             case "list": List(); break;

@@ -18,6 +18,9 @@ public static class Scenes
     {
         if (name == "Intro") Intro();
         else if (name == "LOADER") Make<LevelLoader>("LevelLoader");
+        else if (name == "Level Select") MenuScene.Build();
+        else if (name == "Credits") OtherScenes.Credits();
+        else if (name.StartsWith("CUTSCENE_")) OtherScenes.Cutscene(int.Parse(name.Substring(9)));
         else if (name == "Level ThankYou") Obj("ThankYou");
         else Debug.LogError("The start cannot build scene " + name + " yet.");
     }

@@ -1,8 +1,10 @@
 // A run of the game: a new player process (statics as at launch, the engine reset) that opens a scene.
 // Program starts one; the tests start one each.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class Session
@@ -27,16 +29,28 @@ public static class Session
         Engine.LoadScene(scene);
     }
 
-    /// <summary>The game's static fields as a fresh launch has them.</summary>
+    static Dictionary<FieldInfo, object> launch;
+
+    /// <summary>The game's static fields as a fresh launch has them: the values their initializers gave,
+    /// recorded at the first boot (.NET runs a class constructor only once, so it cannot be run again).</summary>
     static void ResetStatics(Assembly game)
     {
         const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        foreach (var type in game.GetTypes())
+        if (launch == null)
         {
-            if (type.IsGenericTypeDefinition) continue;
-            foreach (var f in type.GetFields(flags))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+            launch = new Dictionary<FieldInfo, object>();
+            foreach (var type in game.GetTypes())
+            {
+                if (type.IsGenericTypeDefinition) continue;
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (var f in type.GetFields(flags))
+                    if (!f.IsLiteral && !f.IsInitOnly) launch[f] = f.GetValue(null);
+            }
         }
+        foreach (var p in launch) p.Key.SetValue(null, Fresh(p.Value));
     }
+
+    /// <summary>A new copy of a recorded array or list, so what one run puts in it does not reach the next.</summary>
+    static object Fresh(object v) =>
+        v is Array a ? a.Clone() : v is string || !(v is IEnumerable) ? v : Activator.CreateInstance(v.GetType(), v);
 }
