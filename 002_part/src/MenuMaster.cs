@@ -220,6 +220,7 @@ public class MenuMaster : MonoBehaviour
 					{
 						print("We are Commencing with VIRGIN ARCADE");
 						PlayerPrefs.DeleteKey("virginArcade");
+						ppManager.LevelCheck(); // nothing sends ResumeLevelCheck on this path
 						StartCoroutine(UnlockThatArcade());
 						yield break;	
 					}
