@@ -213,14 +213,14 @@ public class MenuMaster : MonoBehaviour
 			{
 				
 				// Coming back from level 26 or 30 with both keys present runs the one-time arcade
-				// unlock instead of the normal level check; yield break skips LevelCheck here, so
-				// ResumeLevelCheck has to run it later.
+				// unlock; the level buttons are checked first, as nothing sends ResumeLevelCheck on
+				// this path.
 				if(previously == 26 || previously == 30)
 					if(PlayerPrefs.HasKey("virginArcade") && PlayerPrefs.HasKey("finishedGame"))
 					{
 						print("We are Commencing with VIRGIN ARCADE");
 						PlayerPrefs.DeleteKey("virginArcade");
-						ppManager.LevelCheck(); // nothing sends ResumeLevelCheck on this path
+						ppManager.LevelCheck();
 						StartCoroutine(UnlockThatArcade());
 						yield break;	
 					}
