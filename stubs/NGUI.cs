@@ -69,13 +69,28 @@ public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    bool state;
+    bool state, live;
     public bool value { get => state; set => Set(value); }
+
+    /// <summary>Before its Start a toggle only keeps its value; at Start it tells its listeners once, as NGUI does.</summary>
+    void Start()
+    {
+        live = true;
+        Notify();
+    }
+
+    /// <summary>Clicked, it flips.</summary>
+    void OnClick() => value = !value;
 
     public void Set(bool value)
     {
         if (state == value) return;
         state = value;
+        if (live) Notify();
+    }
+
+    void Notify()
+    {
         current = this;
         EventDelegate.Execute(onChange);
         current = null;
