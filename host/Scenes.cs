@@ -19,6 +19,7 @@ public static class Scenes
         if (name == "Intro") Intro();
         else if (name == "LOADER") Make<LevelLoader>("LevelLoader");
         else if (name == "Level ThankYou") Obj("ThankYou");
+        else if (Levels.Find(name) is Level level) LevelScene.Build(level);
         else Debug.LogError("The start cannot build scene " + name + " yet.");
     }
 
