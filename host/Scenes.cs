@@ -22,6 +22,7 @@ public static class Scenes
         else if (name == "Credits") OtherScenes.Credits();
         else if (name.StartsWith("CUTSCENE_")) OtherScenes.Cutscene(int.Parse(name.Substring(9)));
         else if (name == "Level ThankYou") Obj("ThankYou");
+        else if (Levels.Find(name) is Level level) LevelScene.Build(level);
         else Debug.LogError("The start cannot build scene " + name + " yet.");
     }
 
