@@ -8,7 +8,8 @@ using static Kit;
 
 public static class LevelScene
 {
-    const int TapLayer = 19, IgnoreRaycast = 2, SpawnPoints = 30;
+    // layers the slicers cast on: 9 the nucleus surface, 12 the purples (blue creeps) of the desktop slicer, 19 taps
+    const int TapLayer = 19, IgnoreRaycast = 2, SpawnPoints = 30, SurfaceLayer = 9, PurpleLayer = 12;
     const float Surface = 1.55f; // spawn points sit just above the nucleus (radius 1.5); the camera is 5.5 away
 
     /// <summary>Tray icon sprites by the game's reqVirus index; 11..18 are the inverted twins of 3..10.</summary>
@@ -44,7 +45,7 @@ public static class LevelScene
         Make<ParticleSystem>("ElectricGood", globe);
         Make<ParticleSystem>("ElectricBad", globe);
         var pure = Obj("pureRoot", globe);
-        pure.tag = "Nucleus";
+        (pure.tag, pure.layer) = ("Nucleus", SurfaceLayer);
         pure.Add<Renderer>();
         pure.Add<SphereCollider>().radius = 1.5f;
         var pureAnim = pure.Clips("NucleusMovement");
@@ -138,6 +139,12 @@ public static class LevelScene
         sm.sfx = Make<AudioSource>("SFX", sound);
         sm.audio1 = Make<AudioSource>("Audio1", sound);
         sm.theBgmusic = Make<AudioSource>("BGM", sound);
+        sm.theBgmusic.loop = true; // the background music loops
+        // IntroBeat's clips last as long as the code counts on (IntroMusic waits out each intro, a countdown
+        // fills the last 30 s), so Pause and the boss track find them still playing
+        foreach (var (clip, length) in new (string, float)[] { ("intro1", 8), ("intro2", 23.96f), ("intro3", 17.94f), ("intro4", 24), ("intro5", 30.3f), ("intro6", 15.97f), ("boss2Intro", 8), ("boss3Intro", 16) }
+            .Concat(Enumerable.Range(1, 6).Select(i => ("countdownclip" + i, 30f))).Concat(Enumerable.Range(1, 3).Select(i => ("bossCount" + i, 30f))))
+            typeof(SoundMaster).GetField(clip).SetValue(sm, Sound(clip, length));
         sm.IntroBeat = Make<AudioSource>("IntroBeat", sound);
         sm.blueLaser = Make<AudioSource>("BlueLaser", sound);
         sm.blueLaser.clip = Sound("blueLaser");
@@ -292,6 +299,13 @@ public static class LevelScene
         var slicer = Scenes.Desktop ? (MonoBehaviour)Obj("Slicer").Add<TapKillSlicerKeyboard>() : Obj("Slicer").Add<TapKillSlicer>();
         slicer.GetType().GetField("PureRoot").SetValue(slicer, pure);
         Fill(slicer);
+        if (slicer is TapKillSlicerKeyboard k)
+        {
+            // the desktop slicer arms its purple ring and green light (nothing else sets them); both start hidden
+            (k.startPurple, k.startGreen) = (true, true);
+            k.blueRingInGame.SetActive(false);
+            k.theSlicer.SetActive(false);
+        }
         Make<UnityAnalyticsIntegration>("Analytics");
 
         (globals.theMaster, globals.theFxCommander, globals.theSoundMaster, globals.theSpawner, globals.theTimer) = (ms, fx, sm, spawner, ts);
@@ -331,7 +345,7 @@ public static class LevelScene
         }
         var red = Creep<CreepREDv2>("Red", "RedVirus", 0.13f, 1.5f, TapLayer, "idleRed");
         Make<Animator>("RedSplash", red);
-        var blue = Creep<CreepPurple>("Blue", "BlueVirus", 0.17f, 1.2f, TapLayer, "idleBlue");
+        var blue = Creep<CreepPurple>("Blue", "BlueVirus", 0.17f, 1.2f, Scenes.Desktop ? PurpleLayer : TapLayer, "idleBlue");
         blue.GetComponent<CreepPurple>().mat = new[] { Mat("Blue"), Mat("BlueLit") };
         var pink = Creep<Creep4Eyes>("Pink", "Pink", 0.19f, 1f, TapLayer, "Idle");
         var eyes = pink.GetComponent<Creep4Eyes>();
