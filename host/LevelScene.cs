@@ -20,9 +20,12 @@ public static class LevelScene
     {
         bool bossFight = lv.Boss != "";
 
-        // cameras: the main camera orbits the nucleus on CamRoot
+        // cameras: the main camera orbits the nucleus on CamRoot, out along CamRoot's forward and looking
+        // back, so CameraTrackFury (CamRoot's forward to a fury) brings it over that fury; it starts at -z
         var camRoot = Obj("CamRoot");
-        var camObj = Obj("MainCamera", camRoot, new Vector3(0, 0, -5.5f));
+        camRoot.transform.rotation = Quaternion.Euler(0, 180, 0);
+        var camObj = Obj("MainCamera", camRoot, new Vector3(0, 0, 5.5f));
+        camObj.transform.localRotation = Quaternion.Euler(0, 180, 0);
         camObj.tag = "MainCamera";
         var cam = camObj.Add<Camera>();
         camObj.Clips("CameraIntro", "CameraShake", "CameraShakeLong");
@@ -69,9 +72,11 @@ public static class LevelScene
         fx.redLaserX = Obj("RedLaserX", fxObj).transform;
         fx.redLaserX.gameObject.Clips("RedLaser");
         fx.splashRing = Make<Animator>("SplashRing", fxObj).transform;
-        fx.redComboSphere = ComboSphere<RedKillBox>("RedComboSphere", fxObj, true);
-        fx.redComboSphere2 = ComboSphere<RedKillBox>("RedComboSphere2", fxObj, true);
-        fx.blueComboSphere = ComboSphere<BlueKillBox>("BlueComboSphere", fxObj, false);
+        // a red sphere reaches the nearest spawn points and each red it selects casts one in turn; the blue
+        // ball stays on the tapped blue alone, so it reaches the whole ring of spawn points around it
+        fx.redComboSphere = ComboSphere<RedKillBox>("RedComboSphere", fxObj, true, 0.9f);
+        fx.redComboSphere2 = ComboSphere<RedKillBox>("RedComboSphere2", fxObj, true, 0.9f);
+        fx.blueComboSphere = ComboSphere<BlueKillBox>("BlueComboSphere", fxObj, false, 1.25f);
         fx.injectionVortex = Make<ParticleSystem>("InjectionVortex", fxObj);
         fx.darkHits = Particles("DarkHit", fxObj, 4);
         foreach (var d in fx.darkHits) d.Add<AudioSource>().clip = Sound("DarkHit");
@@ -420,12 +425,12 @@ public static class LevelScene
         return b;
     }
 
-    static Transform ComboSphere<T>(string name, GameObject parent, bool active) where T : MonoBehaviour
+    static Transform ComboSphere<T>(string name, GameObject parent, bool active, float radius) where T : MonoBehaviour
     {
         var s = Obj(name, parent);
         s.layer = IgnoreRaycast;
         var c = s.Add<SphereCollider>();
-        (c.isTrigger, c.radius) = (true, 0.9f);
+        (c.isTrigger, c.radius) = (true, radius);
         s.Add<T>();
         s.SetActive(active);
         return s.transform;
