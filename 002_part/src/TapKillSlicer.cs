@@ -99,8 +99,8 @@ public class TapKillSlicer : MonoBehaviour
 
 	void Update()
 	{
-		// The tap lands when the finger lifts; taps while the ball turns are ignored.
-		if(Globals.gameActive && !MASTERSCRIPT.ballRotating && Input.touchCount > 0)
+		// A one-finger tap lands when the finger lifts; taps while the ball turns are ignored.
+		if(Globals.gameActive && !MASTERSCRIPT.ballRotating && Input.touchCount == 1)
 		{
 			theTap = Input.GetTouch(0);
 			if(theTap.phase == TouchPhase.Ended)
