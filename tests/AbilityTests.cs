@@ -147,12 +147,19 @@ public class AbilityTests : GameTest
         NoErrors();
     }
 
-    [Fact] // J26, and slip 3: InitPie puts the first slice's virus on the wheel's sprite
+    [Fact] // slip 3: InitPie puts the first slice's virus on the wheel's sprite (not on its object's name)
+    public void TheRepairWheelIsSetOnItsFirstVirus()
+    {
+        Play("Lv23");
+        var sprite = Get<RepairMaster>("Master").virusSprite;
+        Assert.Equal(("VirusSprite", "v_lanternYellow"), (sprite.name, sprite.spriteName));
+    }
+
+    [Fact] // J26
     public void RepairWheelStoppedOnTheTargetExplodesABotForAnOrb()
     {
         Play("Lv23");
         var repair = Get<RepairMaster>("Master");
-        Assert.Equal(("VirusSprite", "v_lanternYellow"), (repair.virusSprite.name, repair.virusSprite.spriteName));
         Do("tap SpawnPos2/RepairBot(Clone)");
         Assert.All(GameObject.FindGameObjectsWithTag("RepairBot"), b => Assert.False(b.GetComponent<Collider>().enabled));
         Assert.True(repair.panel.gameObject.activeSelf);
