@@ -313,7 +313,7 @@ namespace UnityEngine
             RunInvokes();
             Call("LateUpdate");
             foreach (var a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<ITicking>()).ToList())
-                a.Tick(Time.deltaTime);
+                if (((Component)a).gameObject.activeInHierarchy) a.Tick(Time.deltaTime); // not one made inactive this frame
             RunDestroys();
             if (levelToLoad != null)
             {
