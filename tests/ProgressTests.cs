@@ -207,7 +207,8 @@ public class ProgressTests : GameTest
         Do("wait 0.5", "center Arcade", "button Arcade Normal", "wait 1.2");
         Assert.Equal(new[] { "Level Select", "LOADER", "ARCADE_Normal" }, Session.Log.Where(l => l.kind == "scene").Select(l => l.text));
         Begin(3);
-        Win(() => Timer.ArcadeWinPanelANIM.enabled);
+        Win(() => Printed("label", "ComboLabel: 3x") && Printed("label", "LvlUpLabel: 10"));
+        Do("wait 150"); // then the clock runs out
         foreach (var label in new[] { "LvlUpLabel: 10", "OrbScore: 3/13", "BonusTime: +0:40", "ComboLabel: 2/3", "ComboLabel: 3x", "ComboDescriptionLabel: +1 secs", "ArcadeClearText: TIMES UP!", "ArcadeClearText: RESULTS!" })
             Assert.True(Printed("label", label), label);
         Assert.True(Printed("log", "called track2") && MenuMaster.previously == 40);
