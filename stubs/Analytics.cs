@@ -10,7 +10,7 @@ namespace UnityEngine.Cloud.Analytics
     public static class UnityAnalytics
     {
         public static readonly List<(string name, Dictionary<string, object> data)> Sent = new List<(string, Dictionary<string, object>)>();
-        public static string ProjectId { get; private set; }
+        public static string ProjectId { get; internal set; }
 
         public static AnalyticsResult StartSDK(string projectId)
         {

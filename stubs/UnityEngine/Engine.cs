@@ -79,6 +79,7 @@ namespace UnityEngine
             Random.InitState(12345);
             PlayerPrefs.Reload();
             Cloud.Analytics.UnityAnalytics.Sent.Clear();
+            Cloud.Analytics.UnityAnalytics.ProjectId = null;
             global::UniRate.Forget();
             global::Localization.Forget();
         }
