@@ -52,22 +52,17 @@ public class EventDelegate
 /// <summary>Clicked (NGUI sends OnClick), it runs what is wired to it while enabled.</summary>
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public bool isEnabled = true;
 
     void OnClick()
     {
-        if (!isEnabled) return;
-        current = this;
-        EventDelegate.Execute(onClick);
-        current = null;
+        if (isEnabled) EventDelegate.Execute(onClick);
     }
 }
 
 public class UIToggle : MonoBehaviour
 {
-    public static UIToggle current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool state, live;
     public bool value { get => state; set => Set(value); }
@@ -89,12 +84,7 @@ public class UIToggle : MonoBehaviour
         if (live) Notify();
     }
 
-    void Notify()
-    {
-        current = this;
-        EventDelegate.Execute(onChange);
-        current = null;
-    }
+    void Notify() => EventDelegate.Execute(onChange);
 }
 
 public class UIPopupList : MonoBehaviour

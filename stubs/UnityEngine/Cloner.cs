@@ -42,7 +42,7 @@ namespace UnityEngine
             return g;
         }
 
-        /// <summary>Copies what Unity serializes: public fields and [SerializeField] ones; engine stand-ins copy all.</summary>
+        /// <summary>Copies what Unity serializes of a script (its public fields); engine stand-ins copy all.</summary>
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map)
         {
             bool engine = from.GetType().Namespace == "UnityEngine" || from.GetType().Assembly == typeof(Cloner).Assembly;
@@ -50,7 +50,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(Fields | BindingFlags.DeclaredOnly))
                 {
                     if ((f.IsInitOnly && !engine) || f.IsLiteral) continue;
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+                    bool serialized = f.IsPublic && !f.IsNotSerialized;
                     if (!engine && !serialized) continue;
                     f.SetValue(to, Copy(f.GetValue(from), map, engine));
                 }

@@ -63,11 +63,10 @@ namespace UnityEngine
     {
         public string name;
         public AnimationClip clip;
-        public float time, speed = 1, weight = 1;
+        public float time, speed = 1;
         public bool enabled;
         public WrapMode wrapMode;
         public float length => clip.length;
-        public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
 
         /// <summary>Advances time, fires the events passed on the way and stops at the end (unless it loops).</summary>
         internal void Advance(float dt, GameObject owner)
@@ -181,7 +180,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1, time;
-        public bool loop, mute, playOnAwake;
+        public bool loop, mute;
         public bool isPlaying { get; private set; }
 
         public void Play()
@@ -210,18 +209,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public float startSize = 1, startSpeed = 1, startLifetime = 1, emissionRate = 10;
-        public bool enableEmission = true, loop = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; Engine.Print("fx", gameObject.name); }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void Clear() { }
-        public void Emit(int count) { }
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
 
     public class Material : Object
     {
@@ -238,9 +233,7 @@ namespace UnityEngine
         public void SetColor(string property, Color c) => properties[property] = c;
         public Color GetColor(string property) => properties.TryGetValue(property, out var c) ? (Color)c : Color.white;
         public void SetFloat(string property, float f) => properties[property] = f;
-        public float GetFloat(string property) => properties.TryGetValue(property, out var f) ? (float)f : 0;
         public void SetTexture(string property, Texture texture) { if (property == "_MainTex") mainTexture = texture; properties[property] = texture; }
-        public Texture GetTexture(string property) => property == "_MainTex" ? mainTexture : properties.TryGetValue(property, out var t) ? t as Texture : null;
         public void SetTextureOffset(string property, Vector2 offset) { if (property == "_MainTex") mainTextureOffset = offset; properties[property + "_ST"] = offset; }
     }
 
@@ -250,7 +243,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] sharedMaterials = { new Material { name = "Default-Material" } };
         bool ownCopies;
-        public Material sharedMaterial { get => sharedMaterials[0]; set => sharedMaterials[0] = value; }
         public Material[] materials
         {
             get

@@ -209,17 +209,11 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.owner == owner && (name == null || c.methodName == name)).ToList())
             { c.done = true; coroutines.Remove(c); }
         }
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == owner && c.routine == routine).ToList())
-            { c.done = true; coroutines.Remove(c); }
-        }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {

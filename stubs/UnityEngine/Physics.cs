@@ -19,7 +19,6 @@ namespace UnityEngine
         }
         internal bool Overlaps(Collider other) =>
             (WorldCenter - other.WorldCenter).magnitude <= WorldRadius + other.WorldRadius;
-        public Bounds bounds => new Bounds(WorldCenter, Vector3.one * WorldRadius * 2);
     }
 
     public class SphereCollider : Collider

@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector2 position { get; internal set; }
         public Vector2 deltaPosition { get; internal set; }
         public float deltaTime { get; internal set; }
-        public int tapCount { get; internal set; }
         public TouchPhase phase { get; internal set; }
     }
 
@@ -84,7 +83,7 @@ namespace UnityEngine
                 next.Add(n);
             }
             foreach (var f in fingers.Where(f => !next.Any(t => t.fingerId == f.Key)))
-                next.Add(new Touch { fingerId = f.Key, position = f.Value, phase = TouchPhase.Began, tapCount = 1 });
+                next.Add(new Touch { fingerId = f.Key, position = f.Value, phase = TouchPhase.Began });
             current = next.OrderBy(t => t.fingerId).ToArray();
 
             keysBefore = keysNow;
@@ -109,10 +108,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => !mouseNow[b] && mouseBefore[b];
         public static bool GetKey(KeyCode k) => keysNow.Contains(k);
         public static bool GetKeyDown(KeyCode k) => keysNow.Contains(k) && !keysBefore.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => !keysNow.Contains(k) && keysBefore.Contains(k);
         public static bool GetButton(string name) => name == "Fire1" ? GetMouseButton(0) : false;
-        public static bool GetButtonDown(string name) => name == "Fire1" && GetMouseButtonDown(0);
-        public static bool GetButtonUp(string name) => name == "Fire1" && GetMouseButtonUp(0);
         /// <summary>Mouse X/Y: the pointer's movement this frame (a tenth of its pixels); the others from keys.</summary>
         public static float GetAxis(string name)
         {
@@ -137,7 +133,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Print("log", message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Print("warning", message?.ToString() ?? "Null");
         public static void LogError(object message) => Engine.Print("error", message?.ToString() ?? "Null");
     }
 
@@ -191,7 +186,6 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
-        public static bool isEditor => false;
         public static void LoadLevel(string name) => Engine.RequestLoad(name);
         public static void LoadLevel(int index) => Engine.RequestLoad(Engine.SceneName(index));
         public static AsyncOperation LoadLevelAsync(string name) { Engine.RequestLoad(name); return new AsyncOperation(); }
@@ -205,10 +199,6 @@ namespace UnityEngine
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -40,7 +40,6 @@ namespace UnityEngine
             parentTransform = value;
             value?.children.Add(this);
         }
-        public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
