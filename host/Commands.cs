@@ -118,9 +118,11 @@ public static class Commands
         Engine.Frame();
     }
 
-    /// <summary>An NGUI click: the object gets OnClick (a UIButton runs what is wired to it).</summary>
+    /// <summary>An NGUI click: the object gets OnClick (a UIButton runs what is wired to it), unless its
+    /// collider is off, which NGUI's ray never hits.</summary>
     public static void Click(GameObject g)
     {
+        if (g.collider != null && !g.collider.enabled) throw new ArgumentException(g.name + " takes no click: its collider is off");
         g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         Engine.Frame();
     }

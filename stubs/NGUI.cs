@@ -2,6 +2,7 @@
 // widgets hold their values and print what changes on screen; buttons, toggles and popup lists call
 // what is wired to them. Nothing is drawn.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -101,6 +102,7 @@ public class UIPopupList : MonoBehaviour
         set
         {
             if (selection == value) return;
+            if (!Engine.Building) Engine.Print("popup", name + ": " + value);
             selection = value;
             current = this;
             EventDelegate.Execute(onChange);
@@ -130,9 +132,10 @@ public static class Localization
     public static string[] knownLanguages;
     static string current;
     internal static void Forget() { knownLanguages = null; current = null; }
+    /// <summary>The language in use: the saved choice, else the first known one. A new choice is saved.</summary>
     public static string language
     {
-        get => current;
-        set { if (current != value) Engine.Print("language", value); current = value; }
+        get => current ??= PlayerPrefs.GetString("Language", knownLanguages?.FirstOrDefault());
+        set { if (current != value) { Engine.Print("language", value); PlayerPrefs.SetString("Language", value); } current = value; }
     }
 }

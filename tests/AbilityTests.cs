@@ -98,7 +98,8 @@ public class AbilityTests : GameTest
         Assert.True(Printed("sound", "sfx49") && Printed("fx", "MagicPoof"));
         Assert.Equal((next, "0/10"), (icons[0].spriteName, Get<UILabel>("OrbScore").text));
         Assert.Equal("54", Get<UILabel>("ButtonGroupAnti/CoolDown").text);
-        Do("button Antibiotics", "wait 1"); // cooling down: the button is off
+        Assert.Throws<System.ArgumentException>(() => Do("button Antibiotics")); // cooling down: the button is off
+        Do("wait 1");
         Assert.Equal("53", Get<UILabel>("ButtonGroupAnti/CoolDown").text);
         Assert.Single(Session.Log, l => l.text.EndsWith("sfx49"));
         NoErrors();

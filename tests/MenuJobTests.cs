@@ -153,14 +153,30 @@ public class MenuJobTests : GameTest
     }
 
     [Fact] // J41
-    public void LanguagePickSetsTheLanguage()
+    public void LanguagePickSetsTheLanguageAndKeepsIt()
     {
         Boot("Level Select");
         Settings();
+        Assert.Equal("English", Get<UIPopupList>("Language").value);
         Do("pick Language French");
         Assert.Equal(Localization.knownLanguages, Get<UIPopupList>("Language").items);
         Assert.Equal("French", Localization.language);
+        Engine.QuitApplication();
+        Boot("Level Select");
+        Settings();
+        Assert.Equal("French", Get<UIPopupList>("Language").value); // the choice is kept for the next run
         NoErrors();
+    }
+
+    [Fact] // LevelSelect turns its collider off for the fade, and NGUI clicks no disabled collider
+    public void ASecondPressDuringTheFadeIsNotTaken()
+    {
+        Back(0, ("levelReached", 2));
+        Do("wait 0.5", "button Lv1 Button");
+        Assert.Throws<System.ArgumentException>(() => Do("button Lv1 Button"));
+        Do("wait 1.1");
+        Assert.Single(Session.Log, l => l.text == "BGDark: FadeOut");
+        Assert.Equal("Lv1", Application.loadedLevelName);
     }
 
     [Fact] // J42 in a cutscene

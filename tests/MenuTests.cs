@@ -32,8 +32,8 @@ public class MenuTests : GameTest
     {
         Boot("CUTSCENE_1");
         PlayerPrefs.SetInt("cutscene1", 0);
-        Do("wait 1", "button Skip", "wait 0.5");
-        Assert.Contains(UnityAnalytics.Sent, e => e.name == "SkipCutScene1");
+        Do("wait 1", "button Skip", "button Skip", "wait 0.5");
+        Assert.Single(UnityAnalytics.Sent, e => e.name == "SkipCutScene1"); // a skip during the fade reports nothing
         Assert.False(PlayerPrefs.HasKey("cutscene1"));
         NoErrors();
     }

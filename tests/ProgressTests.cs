@@ -196,6 +196,8 @@ public class ProgressTests : GameTest
         Do("button Congrats Close", "center Settings", "wait 1.5", "button Settings Credits", "wait 25");
         Assert.Equal(2, Session.Log.Count(l => l.text == "Level Select"));
         Assert.Single(Session.Log, l => l.text == "SFX: menu22");
+        Do("button Chapter 2", "wait 1", "button Lv10 Button", "wait 4"); // no second boss left over from Lv26
+        Assert.Equal("Lv10", Application.loadedLevelName);
         NoErrors();
     }
 

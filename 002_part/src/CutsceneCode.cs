@@ -13,6 +13,7 @@ public class CutsceneCode : MonoBehaviour {
     bool ending;
 
     public void SkipCutscene() {
+        if(ending) return;
         UnityAnalyticsIntegration.SkipCutscene((int)cutscene + 1, Time.timeSinceLevelLoad);
         StartCoroutine(EndCutscene());
     }

@@ -63,8 +63,7 @@ public class Globals : MonoBehaviour {
 		inverted = false;
 		arcadeMode = isArcadeMode;
 		
-		// boss4Active is not cleared here, so it keeps its value from a previous scene.
-		boss1Active = boss2Active = boss3Active = false;
+		boss1Active = boss2Active = boss3Active = boss4Active = false;
 		if(arcadeMode == t) SetArcadeReq();
 	}
 	public virtual void GameOver() {
