@@ -306,10 +306,11 @@ public static class LevelScene
         Fill(slicer);
         if (slicer is TapKillSlicerKeyboard k)
         {
-            // the desktop slicer arms its purple ring and green light (nothing else sets them); both start hidden
+            // the desktop slicer arms its purple ring and green light (nothing else sets them); both start hidden, the light off
             (k.startPurple, k.startGreen) = (true, true);
             k.blueRingInGame.SetActive(false);
             k.theSlicer.SetActive(false);
+            k.yellowLight.intensity = 0;
         }
         Make<UnityAnalyticsIntegration>("Analytics");
 
@@ -415,7 +416,7 @@ public static class LevelScene
         head.Add<AudioSource>();
         var b = head.Add<Boss1>();
         b.whichBoss = which;
-        b.speed = 2; // a tail of 48 pivots with a body every 12th: BossDie picks its rays among pivots 0..39
+        b.speed = 12; // a tail of 10 pivots with a body every 2nd
         Obj("Pivot0", head);
         Obj("Pivot1", head, new Vector3(0, 0, -0.1f));
         b.hitpoints = Enumerable.Range(2, 4).Select(i => Obj("Body" + i, head, new Vector3(0, 0, -0.3f * i)).transform).ToArray();

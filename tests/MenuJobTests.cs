@@ -61,14 +61,17 @@ public class MenuJobTests : GameTest
         NoErrors();
     }
 
-    [Fact] // J13: the unlock, and the level buttons still checked on that path (MenuMaster mend)
-    public void FinishingTheGameUnlocksArcadeOnceWithTheLevelsStillPlayable()
+    [Theory] // J13: the unlock (which ducks the music unless it is muted), and the level buttons still checked on that path (MenuMaster mend)
+    [InlineData(false, 0.2f)]
+    [InlineData(true, 0)]
+    public void FinishingTheGameUnlocksArcadeOnceWithTheLevelsStillPlayable(bool muted, float music)
     {
         Back(26, ("levelReached", 27), ("starsInLevel26", 3), ("finishedGame", 0));
+        if (muted) Do("button Music Button");
         Do("wait 1.5");
         Assert.Equal(1, Menu.congratsPanel.alpha);
         Assert.True(Printed("sound", "SFX: menu22") && Menu.arcadePanel.activeSelf);
-        Assert.Equal(0.2f, Menu.menuSound.bgm.volume);
+        Assert.Equal(music, Menu.menuSound.bgm.volume);
         Assert.False(PlayerPrefs.HasKey("virginArcade"));
         Assert.Equal("StarGlow", Get<UISprite>("Lv26 Star3").spriteName);
         Assert.True(Get<LevelSelect>("Lv26 Button").buttonActive);

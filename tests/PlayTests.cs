@@ -93,17 +93,31 @@ public class PlayTests : GameTest
         Play("Lv12", desktop: true);
         var slicer = Get<TapKillSlicerKeyboard>("Slicer");
         var lantern = GameObject.Find("SpawnPos20/LanternBlue(Clone)");
-        Do("wait 0.05"); // the slicer reads the press in FixedUpdate: it must fall on a frame with a physics step, as in Unity
-        Input.SetFinger(0, Commands.ScreenPoint(GameObject.Find("SpawnPos2/Blue(Clone)")));
-        Do("wait 0.3");
-        Assert.True(slicer.blueRingInGame.activeSelf && slicer.blueRingsActive);
-        Input.SetFinger(0, null);
-        Do("wait 0.1", "hold SpawnPos20/LanternBlue(Clone) 0.2", "wait 0.1");
-        Assert.False(slicer.blueRingInGame.activeSelf);
+        for (int phase = 0; phase < 6; phase++) // a press and a release on every frame of the physics steps' cycle
+        {
+            Input.SetFinger(0, Commands.ScreenPoint(GameObject.Find("SpawnPos2/Blue(Clone)")));
+            Do("wait 0.3");
+            Assert.True(slicer.blueRingInGame.activeSelf && slicer.blueRingsActive);
+            Input.SetFinger(0, null);
+            Do("wait 0.1167");
+            Assert.False(slicer.blueRingInGame.activeSelf);
+        }
+        Do("hold SpawnPos20/LanternBlue(Clone) 0.2", "wait 0.1");
         Assert.True(lantern == null);
         Do("swipe SpawnPos12 SpawnPos10"); // from a point with no purple near it (a purple under the press wins)
         Assert.True(slicer.theSlicer.activeSelf && slicer.imShootingGreen);
         Assert.Equal(1.5f, slicer.theSlicer.transform.position.magnitude, 2);
+        // the mouse alone in a corner (no globe turn, whose release the slicer skips): a slice let go, then another while its light fades
+        foreach (var (down, x, wait) in new[] { (true, 10, 0.05f), (true, 110, 0.1f), (false, 110, 0.3f), (true, 10, 0.05f), (true, 110, 0.5f) })
+        {
+            Input.SetMouseButton(0, down);
+            Input.SetMousePosition(new Vector2(x, 10));
+            Engine.Run(wait);
+        }
+        Assert.True(slicer.theSlicer.activeSelf && slicer.yellowLight.intensity == 1);
+        Input.SetMouseButton(0, false);
+        Do("wait 1");
+        Assert.False(slicer.theSlicer.activeSelf);
         NoErrors();
     }
 

@@ -67,11 +67,14 @@ public class VirusTests : GameTest
         Assert.Equal(0, Master.director.failCount);
     }
 
-    [Fact] // J19
+    [Fact] // J19: a press let go on the frame its charge time is reached selects nothing
     public void GreenSwipeOverFourKillsThem()
     {
         Play("Lv6");
         string[] green = { "SpawnPos4/Green(Clone)", "SpawnPos2/Green(Clone)", "SpawnPos5/Green(Clone)", "SpawnPos18/Green(Clone)" };
+        for (int phase = 0; phase < 6; phase++) // on every frame of the physics steps' cycle
+            Do("hold " + green[0] + " 0.0167", "wait 0.0667");
+        NoErrors();
         Scores(Find(green), "swipe " + string.Join(" ", green));
     }
 
@@ -84,13 +87,15 @@ public class VirusTests : GameTest
         Scores(Objects(MASTERSCRIPT.blueGroup), "tap SpawnPos2/Blue(Clone)");
     }
 
-    [Fact] // J21
+    [Fact] // J21: two quick taps grow a head each
     public void PinkGrowsThreeHeadsSwallowsItsNeighboursThenBursts()
     {
         Play("Lv14");
         const string lola = "SpawnPos18/Pink(Clone)";
-        Do("tap " + lola, "wait 0.3", "tap " + lola, "wait 0.3", "tap " + lola, "wait 0.3");
+        var heads = Get<Creep4Eyes>(lola).myHead;
+        Do("tap " + lola, "tap " + lola, "wait 0.3", "tap " + lola, "wait 0.3");
         Assert.True(MASTERSCRIPT.pinkCombo == 4 && MASTERSCRIPT.pinkGroup.Count > 1);
+        Assert.All(heads.Skip(1), h => Assert.Equal(new Vector3(1.2f, 1.2f, 1.2f), h.localScale));
         Scores(MASTERSCRIPT.pinkGroup.ToArray(), "tap " + lola);
     }
 
@@ -103,12 +108,13 @@ public class VirusTests : GameTest
     }
 
     /// <summary>Four bombs apart from each other's blasts; the globe is turned to reach the fourth.</summary>
-    [Fact] // J23
+    [Fact] // J23, and the bomb material back to white
     public void FourBombsSetOffTurnIntoWarts()
     {
         Play("Lv16");
         string[] bombs = { "SpawnPos18/Bomb(Clone)", "SpawnPos4/Bomb(Clone)", "SpawnPos2/Bomb(Clone)", "SpawnPos17/Bomb(Clone)" };
         Scores(Find(bombs), "tap " + bombs[0], "tap " + bombs[1], "tap " + bombs[2], "drag -100 0", "tap " + bombs[3]);
+        Assert.Equal(Color.white, Master.bombMat.color);
         Assert.All(new[] { 2, 4, 17, 18 }, i => Assert.NotNull(GameObject.Find($"SpawnPos{i}/Wart(Clone)")));
     }
 

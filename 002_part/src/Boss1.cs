@@ -224,13 +224,14 @@ public class Boss1 : MonoBehaviour
 			pivots[i] = gameObject.transform;
 			gameObject.transform.localPosition = pivots[0].localPosition + new Vector3(0f, 0f, 0f - num * (float)(i - 1));
 			// This attaches Body2, Body3 and so on to every num3-th generated pivot. At speed 12
-			// they land on pivots 3, 5, 7 and 9, so they ride the trail instead of the head.
-			if (count == num3)
+			// they land on pivots 3, 5, 7 and 9, so they ride the trail instead of the head. A
+			// fractional num3 (speed 20 gives 1.25) carries its remainder to the next body.
+			if (count >= num3)
 			{
 				Transform body = this.transform.FindChild(RuntimeServices.op_Addition("Body", bodyCount));
 				body.parent = gameObject.transform;
 				bodyCount++;
-				count = 0f;
+				count -= num3;
 			}
 			// Builds one pivot per frame. The intro waits for the intro camera animation, so the
 			// tail is normally complete before the arrays are read.
@@ -878,9 +879,9 @@ public class Boss1 : MonoBehaviour
 		int i = 0;
 		for (; i < 10; i++)
 		{
-			// Ray origins are picked from pivots 0 to 39, so the tail must have at least 40
-			// pivots. The ray array must hold at least 10 entries.
-			ray[i].transform.position = pivots[UnityEngine.Random.Range(0, 40)].transform.position;
+			// Ray origins are picked from every pivot of the tail. The ray array must hold at least
+			// 10 entries.
+			ray[i].transform.position = pivots[UnityEngine.Random.Range(0, pivots.Length)].transform.position;
 			ray[i].transform.LookAt(cam.transform);
 			int num = UnityEngine.Random.Range(0, 360);
 			Quaternion localRotation = ray[i].transform.localRotation;

@@ -111,8 +111,8 @@ public class CreepGreen : MonoBehaviour  {
 			}
 			yield return null;
 		}
-		// After a break, time is below chargeTime, so a released press never selects.
-		if(time >= chargeTime){
+		// A press released by now never selects, even on the frame its time is reached.
+		if(holding && time >= chargeTime){
 			Select();
 			charged = true;
 		}

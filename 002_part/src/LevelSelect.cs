@@ -68,8 +68,9 @@ public class LevelSelect : MonoBehaviour {
 		menuSound.PlayMenuSound(2);
 		buttonActive = true;
 		myLabel.text = lvl.ToString();
+		myLabel.enabled = ((buttonActive) ? true : false);
 		
-		// Boss levels tint the icon and play an extra sound.
+		// Boss levels tint the icon, hide the number and play an extra sound.
 		if(lvl == 10 || lvl == 25 || lvl == 26) {
 			UISprite bossM = (UISprite)this.transform.FindChild("WhiteOverlay/BossIcon").GetComponent(typeof(UISprite));
 			bossM.color = new Color(.949f, .647f, 0);
@@ -77,7 +78,6 @@ public class LevelSelect : MonoBehaviour {
 			menuSound.PlayMenuSound(7);
 		}
 		
-		myLabel.enabled = ((buttonActive) ? true : false);
 		myLock.enabled = (!(buttonActive) ? true : false);
 		myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
 		myInside.enabled = ((buttonActive) ? true : false);

@@ -27,6 +27,7 @@ public class LevelSelectCUTSCENE : MonoBehaviour {
 		buttonActive = true;
 		myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
 		myFlashWhite.color = ((!buttonActive) ? (new Color(0, 0, 0, 0.75f)) : (insideColor));
+		myTitle.enabled = ((buttonActive) ? true : false);
 		StartCoroutine(AnimateText());
 	}
 	public virtual IEnumerator AnimateText() {

@@ -1415,7 +1415,10 @@ public class MASTERSCRIPT : MonoBehaviour
             }
             foreach (GameObject yes in bombedStuff)
             {
-                yes.SendMessage("BombRecover");
+                if (yes != null)
+                {
+                    yes.SendMessage("BombRecover");
+                }
             }
             bombedStuff.Clear();
             bombGroup.Clear();
@@ -1426,7 +1429,7 @@ public class MASTERSCRIPT : MonoBehaviour
     
     /// <summary>
     /// Fades the bomb material from black toward white over about 1/3 s (deltaTime × 3), then sets
-    /// it straight back to black.
+    /// it to white.
     /// </summary>
     public IEnumerator BombFadeBack()
     {
@@ -1437,7 +1440,7 @@ public class MASTERSCRIPT : MonoBehaviour
             time += Time.deltaTime * 3;
             yield return null;
         }
-        bombMat.color = Color.black;
+        bombMat.color = Color.white;
     }
     
     
@@ -3157,6 +3160,8 @@ public class MASTERSCRIPT : MonoBehaviour
     public IEnumerator PauseGame()
     {
         PausedGame = true;
+        // Update measures the first paused frame from here, not from the last pause.
+        PauseLast = Time.realtimeSinceStartup;
         theTimer.SetPauseTexts();
         theHUD.enabled = false;
         thePAUSE.gameObject.SetActive(true);

@@ -124,6 +124,9 @@ public class MenuMaster : MonoBehaviour
 			daChild.TeleportCenterOn(theOptions[2]);
 			camState.time = nextTime  = 3;
 			checkers[2].Set(true);			
+			mapControl.whichScene = 2;
+			arrows[0].enabled = true;
+			arrows[1].enabled = true;
 		}
 		else
 		{
@@ -764,11 +767,12 @@ public class MenuMaster : MonoBehaviour
 	
 		/// <summary>
 		/// Quit is also reported on pause, because on mobile a paused app may be closed without
-		/// OnApplicationQuit running.
+		/// OnApplicationQuit running; a resume reports nothing.
 		/// </summary>
-		void OnApplicationPause()
+		void OnApplicationPause(bool paused)
 	{
-		UnityAnalyticsIntegration.QuitGame();
+		if (paused)
+			UnityAnalyticsIntegration.QuitGame();
 	}
 
 }

@@ -41,10 +41,10 @@ public class MenuSound : MonoBehaviour
 		bgmTime = bgm.time;
 	}
 
-	// Same ducked level as SoundMaster.DuckBGM.
+	// Same ducked level as SoundMaster.DuckBGM; muted music stays silent.
 	public void DuckBGM()
 	{
-		bgm.volume = 0.2f;
+		bgm.volume = Globals.soundOn ? 0.2f : 0;
 	}
 
 	public void ToggleBGM(bool on)

@@ -81,8 +81,7 @@ public class NucleusCode : MonoBehaviour
 		sunBurst.SetActive(true);
 		sunAlpha = 0.08f;
 		tempColor.a = sunAlpha;
-		// The first tint is set on "_Tint" but the fade writes "_TintColor".
-		sunBurst.renderer.material.SetColor("_Tint", tempColor);
+		sunBurst.renderer.material.SetColor("_TintColor", tempColor);
 		
 		// Alpha falls from 0.08 by 1/15 per second, so the fade lasts about 1.2 s before the burst
 		// hides.

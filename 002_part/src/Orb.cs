@@ -142,9 +142,9 @@ public class Orb : MonoBehaviour
 		transform.parent = moveToRef;
 		shot = false;
 	
-		// Arrival with sound in a boss fight hits the chosen part; every other arrival is reported
-		// to the timer.
-		if(Globals.bossFight && sound != false)
+		// Arrival with sound at a boss part hits that part; every other arrival, such as one at the
+		// reference point near the camera, is reported to the timer.
+		if(Globals.bossFight && sound != false && moveToRef != cellRef)
 		{
 			if(whichBoss==0)
 				StartCoroutine(theBoss.GetHit(bossBodyPart)); // blinking eyes

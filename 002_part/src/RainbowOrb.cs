@@ -233,7 +233,9 @@ public class RainbowOrb : MonoBehaviour
 					yield return null;
 				}
 				
-				offset = myLife = 0;
+				// A new press meanwhile keeps the charge left for its own growth.
+				if(!fingerIsDown)
+					offset = myLife = 0;
 			}
 		}
 	}

@@ -349,6 +349,9 @@ public class SoundMaster : MonoBehaviour
 	
 	public virtual void DuckBGM()
 	{
+		// Muted music stays silent.
+		if (!Globals.soundOn)
+			return;
 		theBgmusic.volume = 0.2f;
 		IntroBeat.volume = 0.2f;
 	}
@@ -356,7 +359,9 @@ public class SoundMaster : MonoBehaviour
 	public virtual IEnumerator UnDuckBGM()
 	{
 		// Raises both sources from the ducked 0.2 to full volume over about 0.8 seconds, then sets
-		// exactly 1 to remove the overshoot.
+		// exactly 1 to remove the overshoot. Muted music stays silent.
+		if (!Globals.soundOn)
+			yield break;
 		while (theBgmusic.volume < 1)
 		{
 			theBgmusic.volume += Time.deltaTime;
@@ -488,7 +493,7 @@ public class SoundMaster : MonoBehaviour
 				IntroBeat.volume = 0f;
 				// Rewinds one second before resuming. Together with the fade-in, this keeps the
 				// boss countdown from starting abruptly.
-				IntroBeat.time -= 1;
+				IntroBeat.time = Mathf.Max(0, IntroBeat.time - 1);
 				IntroBeat.Play();
 
 				while (IntroBeat.volume < 0.7f)

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Mouse-driven copy of TapKillSlicer with the input loop filled in. All casting happens in
-/// FixedUpdate.
+/// Update, where every press and release is seen once.
 /// </summary>
 public class TapKillSlicerKeyboard : MonoBehaviour 
 {
@@ -94,9 +94,10 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 		upgradeMenuActive = false;
 		greenActive = startGreen;
 		purpActive = startPurple;
+		sqrMinPixelMove = minPixelMove * minPixelMove;
 	}
 	
-	void FixedUpdate()	
+	void Update()	
 	{
 		mouseX = Input.GetAxis("Mouse X");
 		mouseY = Input.GetAxis("Mouse Y");
@@ -195,8 +196,8 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 								if(!distanceChecking)
 								{
 
-									// sqrMinPixelMove is never assigned, so it is 0 and any
-									// nonzero move from previous2DPosition passes.
+									// The pointer must move more than minPixelMove pixels from
+									// where it was pressed.
 									if(!((theTap - previous2DPosition).sqrMagnitude <= sqrMinPixelMove))
 									{
 										distanceChecking = true;
@@ -205,7 +206,8 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 										// again until ClearDoodads clears it after release.
 										imShootingGreen = true ;
 										
-										StartCoroutine(ToggleLight(1));
+										StopCoroutine("ToggleLight");
+										StartCoroutine("ToggleLight", 1);
 										
 										virginGreen = false;
 										yellowLight.intensity = 0;
@@ -221,13 +223,14 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 									// still set.
 									if(virginGreen)
 									{
-										StartCoroutine(ToggleLight(1));
+										StopCoroutine("ToggleLight");
+										StartCoroutine("ToggleLight", 1);
 										virginGreen = false;
 									}
 									
 									
-									// The pitch rises by 0.01 per physics step from 0.5 up to
-									// about 1.8, which is roughly 130 steps.
+									// The pitch rises by 0.01 per frame from 0.5 up to about
+									// 1.8, which is roughly 130 frames.
 									if(YellowLaserSound.pitch < 1.8f)
 									YellowLaserSound.pitch += 0.01f;
 									if(Physics.Raycast(ray, out hit, 100, greenMask))
@@ -323,6 +326,7 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 		blueRingInGame.transform.position = Vector3.zero;
 		blueRingInGame.SetActive(false);
 		BlueLaserSound.Stop();
+		blueLight.enabled = false;
 		
 	}
 
@@ -337,7 +341,8 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 			distanceChecking = false;
 			lightMoved = false;
-			StartCoroutine(ToggleLight(2));
+			StopCoroutine("ToggleLight");
+			StartCoroutine("ToggleLight", 2);
 		}
 		
 		

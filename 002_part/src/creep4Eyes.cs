@@ -74,7 +74,6 @@ public class Creep4Eyes : MonoBehaviour {
         tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
         animation.Play("Growth2");
         if (Globals.gameActive) Globals.sfx.PlaySound(4);
-        StartCoroutine(Blink2());
         bigSize = originalSize + new Vector3(.04f, .04f, .04f);
     }
 
@@ -167,7 +166,7 @@ public class Creep4Eyes : MonoBehaviour {
         // At most three extra heads; a tap with headCount already at 3 does nothing here.
         if (headCount < 3) {
             float yo = .01f, timey = 0;
-            headCount++;
+            int head = ++headCount;
             MASTERSCRIPT.pinkCombo++;
             Globals.mS.CheckerCounter("pink");
             Globals.sfx.PlaySound(43);
@@ -198,18 +197,19 @@ public class Creep4Eyes : MonoBehaviour {
                 DynamicBomb();
             }
             // The growth runs at 10x speed, so each head takes about a tenth of a second; the
-            // collider is resized only after it finishes.
+            // collider is resized only after it finishes. Each tap grows its own head, even when
+            // a quicker tap starts the next one meanwhile.
             while (timey < 1) {
-                myHead[headCount].localScale = Vector3.Lerp(new Vector3(yo, yo, yo), headSize, timey);
+                myHead[head].localScale = Vector3.Lerp(new Vector3(yo, yo, yo), headSize, timey);
                 timey += Time.deltaTime * 10;
                 yield return null;
             }
-            myHead[headCount].localScale = headSize;
-            float x = colliderSize[headCount];
+            myHead[head].localScale = headSize;
+            float x = colliderSize[head];
             Vector3 y = myCollider.center;
             y.y = x;
             myCollider.center = y;
-            myCollider.height = colliderSize[headCount + 4];
+            myCollider.height = colliderSize[head + 4];
         }
     }
 
@@ -246,6 +246,7 @@ public class Creep4Eyes : MonoBehaviour {
         IEnumerator SpinLoop() {
         rotate = true;
         StartCoroutine(Blink1());
+        StartCoroutine(Blink2());
         StartCoroutine(EyeWander1());
         StartCoroutine(EyeWander2());
         // This spins 1 degree per frame, so the speed depends on frame rate.
@@ -347,7 +348,6 @@ public class Creep4Eyes : MonoBehaviour {
 
     public virtual
         IEnumerator Blink2() {
-        // rotate is false when Start launches this, so the loop body never runs at that point.
         while (rotate) {
             yield return new WaitForSeconds(Random.Range(1, 6));
             blink2.localScale = new Vector3(.68f, .68f, .68f);
