@@ -157,9 +157,8 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 
 				if(purpActive)
 				{
-					// This checks touch input, so with a mouse alone blueHeld stays false and the
-					// held-beam sound never starts here.
-					if(Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Stationary)
+					// A button held still keeps the beam on a purple under the pointer.
+					if(Input.GetButton("Fire1") && mouseX == 0 && mouseY == 0)
 					{
 						if((Time.time - holdingTime) > 0.05f)
 						{
