@@ -926,10 +926,11 @@ public class TimerSystem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unity calls this on both pause and resume, so QuitGame is reported on resume too.
+	/// Unity calls this on both pause and resume; QuitGame is reported on pause only.
 	/// </summary>
-	void OnApplicationPause(){
-		UnityAnalyticsIntegration.QuitGame();
+	void OnApplicationPause(bool paused){
+		if(paused)
+			UnityAnalyticsIntegration.QuitGame();
 	}
 
 }
