@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using Object = UnityEngine.Object;
 using Array = System.Array;
 using Math = System.Math;
@@ -274,12 +272,11 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         // Start and WaitForStart are coroutines: Start clears all shared state, waits one frame,
         // then sets the return level and hands over to WaitForStart.
-        var a = true;
         whichVirusToSpawn = director.whichVirusToSpawnYo;
         virusCount = whichVirusToSpawn.Length;
         // When repair bots are enabled, the last entry of the spawn list is left out of icon
         // picks, because Random.Range with ints excludes virusCount.
-        if(director.repairBot ==a) 
+        if(director.repairBot) 
         {
             virusCount--;
         }
@@ -292,17 +289,16 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator WaitForStart()
     {
-        var a = true;
-        var yo = false;
-        while (!yo)
+        var quoteClosed = false;
+        while (!quoteClosed)
         {
             if (Input.GetMouseButtonUp(0))
             {
                 // Checked on release, not press, so the tap that closes the quote is not also read
                 // as a tap on a creature.
-                if (theTimer.SiftIntroQuoteSift() == a)
+                if (theTimer.SiftIntroQuoteSift())
                 {
-                    yo = true;
+                    quoteClosed = true;
                 }
             }
             yield return null;
@@ -363,7 +359,7 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         // Time.timeScale is 0 while paused, so the pause menu cannot use Time.deltaTime; this
         // real-time delta drives PauseState by hand in PauseGame and ResumeGame.
-        if(PausedGame == true)
+        if(PausedGame)
         {
             PauseNow = Time.realtimeSinceStartup;
             PauseDelta = PauseNow - PauseLast;
@@ -473,9 +469,7 @@ public class MASTERSCRIPT : MonoBehaviour
                 }
                 if (comboCount >= 3)
                 {
-                    // comboCount/2 is already an integer, so the parse step does not change the
-                    // value.
-                    int thisComboCount = UnityBuiltins.parseInt(comboCount/2);
+                    int thisComboCount = comboCount/2;
                     comboDescriptionLabel.text = "+" + thisComboCount + " secs";
                     if (!comboDescription.activeInHierarchy)
                     {
@@ -520,7 +514,7 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void DeselectLanterns()
     {
-        if (tappedLantern == true)
+        if (tappedLantern)
         {
             tappedLantern = false;
             // Kills is reset only when a lantern chain was actually started, so kill counts from
@@ -532,7 +526,7 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             if(yellowArray[i] != null)
             {
-                ((CreepLantern) yellowArray[i].GetComponent(typeof(CreepLantern))).DeHighLight();
+                yellowArray[i].GetComponent<CreepLantern>().DeHighLight();
                 yellowArray[i] = null;
             }
             else
@@ -666,7 +660,7 @@ public class MASTERSCRIPT : MonoBehaviour
                 // softStar and softStarBaby are indexed by lantern slot, so both need at least 4
                 // effects.
                 Globals.fX.SpawnOrb2(yellowArray[i].transform);
-                ((CreepLantern) yellowArray[i].GetComponent(typeof(CreepLantern))).Die();
+                yellowArray[i].GetComponent<CreepLantern>().Die();
                 FxCommander.softStar[i].startColor = checkerColor[daColor];
                 FxCommander.softStarBaby[i].startColor = checkerColor[daColor];
                 FxCommander.softStar[i].transform.position = yellowArray[i].transform.position;
@@ -674,7 +668,7 @@ public class MASTERSCRIPT : MonoBehaviour
             }
             else
             {
-                ((CreepLantern) yellowArray[i].GetComponent(typeof(CreepLantern))).Incorrect();
+                yellowArray[i].GetComponent<CreepLantern>().Incorrect();
             }
         }
         if (spawnOrb)
