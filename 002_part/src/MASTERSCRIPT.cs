@@ -141,7 +141,7 @@ public class MASTERSCRIPT : MonoBehaviour
     private int[] whichVirusToSpawn;
     private int virusCount;
     private bool spawnOrb;
-    private int temp;
+    private int starSlot;
     public Transform furyBulletRoot;
     public FuryBullet furyBullet;
     public static bool bulletMoving;
@@ -384,9 +384,9 @@ public class MASTERSCRIPT : MonoBehaviour
             var counter = 0;
             
             //FOR GREENS
-            foreach (CreepGreen gg in greenGroup)
+            foreach (CreepGreen green in greenGroup)
             {
-                linePoints[counter] = gg.transform.position;
+                linePoints[counter] = green.transform.position;
                 
                 // At the fourth green every slot holds a creature, so there is no room for the
                 // ball and the line ends at the last green.
@@ -420,7 +420,7 @@ public class MASTERSCRIPT : MonoBehaviour
     public bool InvertoChecker(int virusNum)
     {
         int currentIcon = AdvGetCurrentIcon();
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             // When inverted play is on, the argument is already the inverted index, so 8 is taken
             // off it; otherwise the stored killType has 8 added.
@@ -573,7 +573,7 @@ public class MASTERSCRIPT : MonoBehaviour
         tappedLantern = true;
         yellowArray[lanternCombo] = lantern;
         lanternCombo++;
-        if(Globals.inverted == true)
+        if(Globals.inverted)
         {
             // In inverted mode 11 is the lantern's inverted kill type; in normal mode killType
             // keeps its earlier value here.
@@ -634,7 +634,7 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss1Active || Globals.boss3Active)
             {
@@ -681,9 +681,9 @@ public class MASTERSCRIPT : MonoBehaviour
         }
         // A miss in inverto levels gives the extra penalty only when the tapped type was the
         // inverted twin of the front icon.
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -705,9 +705,9 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         if (redGroup.Count > 0)
         {
-            foreach (CreepREDv2 gg in redGroup)
+            foreach (CreepREDv2 red in redGroup)
             {
-                gg.Deselect();
+                red.Deselect();
             }
             redGroup.Clear();
             redCombo = 0;
@@ -738,11 +738,11 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void KillRedGroup()
     {
-        temp = 0;
+        starSlot = 0;
         spawnOrb = false;
         // 4 is the normal red kill type and 12 its inverted twin; both index reqVirus.
         killType = 4;
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             killType = 12;
         }
@@ -750,7 +750,7 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss1Active || Globals.boss3Active)
             {
@@ -758,7 +758,7 @@ public class MASTERSCRIPT : MonoBehaviour
                 spawnOrb = daBoss.IsVirusCorrect(1);
             }
         }
-        foreach (CreepREDv2 gg in redGroup)
+        foreach (CreepREDv2 red in redGroup)
         {
             if(spawnOrb)
             {
@@ -766,19 +766,19 @@ public class MASTERSCRIPT : MonoBehaviour
                 {
                     StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(false));
                 }
-                Globals.fX.SpawnOrb2(gg.transform);
-                // temp gives each dying red its own soft star, so the group must not be larger
+                Globals.fX.SpawnOrb2(red.transform);
+                // starSlot gives each dying red its own soft star, so the group must not be larger
                 // than the softStar array.
-                FxCommander.softStar[temp].startColor = checkerColor[1];
-                FxCommander.softStarBaby[temp].startColor = checkerColor[1];
-                FxCommander.softStar[temp].transform.position = gg.transform.position;
-                FxCommander.softStar[temp].Play();
-                temp += 1;
-                gg.Die();
+                FxCommander.softStar[starSlot].startColor = checkerColor[1];
+                FxCommander.softStarBaby[starSlot].startColor = checkerColor[1];
+                FxCommander.softStar[starSlot].transform.position = red.transform.position;
+                FxCommander.softStar[starSlot].Play();
+                starSlot += 1;
+                red.Die();
             }
             else
             {
-                gg.Incorrect();
+                red.Incorrect();
             }
         }
         if(spawnOrb)
@@ -789,9 +789,9 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             KillCombo();
         }
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -825,9 +825,9 @@ public class MASTERSCRIPT : MonoBehaviour
     
     public void DeselectGreen()
     {
-        foreach (CreepGreen gg in greenGroup)     //Turn off Special Effects for all Greens
+        foreach (CreepGreen green in greenGroup)     //Turn off Special Effects for all Greens
         {
-            gg.DeSelect();
+            green.DeSelect();
         }
         greenCombo = 0;
         greenGroup.Clear();
@@ -858,9 +858,9 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator KillGreenGroup()
     {
-        temp = 0;
+        starSlot = 0;
         killType = 5;
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             killType = 13;
         }
@@ -869,14 +869,14 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss1Active || Globals.boss3Active)
             {
                 spawnOrb = daBoss.IsVirusCorrect(2);
             }
         }
-        foreach (CreepGreen yep in greenGroup)
+        foreach (CreepGreen green in greenGroup)
         {
             if(spawnOrb)
             {
@@ -884,17 +884,17 @@ public class MASTERSCRIPT : MonoBehaviour
                 {
                     StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(false));
                 }
-                Globals.fX.SpawnOrb2(yep.transform);
-                FxCommander.softStar[temp].startColor = checkerColor[2];
-                FxCommander.softStarBaby[temp].startColor = checkerColor[2];
-                FxCommander.softStar[temp].transform.position = yep.transform.position;
-                FxCommander.softStar[temp].Play();
-                StartCoroutine(yep.Die());
-                temp += 1;
+                Globals.fX.SpawnOrb2(green.transform);
+                FxCommander.softStar[starSlot].startColor = checkerColor[2];
+                FxCommander.softStarBaby[starSlot].startColor = checkerColor[2];
+                FxCommander.softStar[starSlot].transform.position = green.transform.position;
+                FxCommander.softStar[starSlot].Play();
+                StartCoroutine(green.Die());
+                starSlot += 1;
             }
             else
             {
-                yep.Incorrect();
+                green.Incorrect();
             }
         }
         if(spawnOrb)
@@ -905,9 +905,9 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             KillCombo();
         }
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -930,9 +930,9 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         if (blueGroup.Count > 0)
         {
-            foreach (CreepPurple gg in blueGroup)
+            foreach (CreepPurple blue in blueGroup)
             {
-                gg.Deselect();
+                blue.Deselect();
             }
             blueGroup.Clear();
             blueCombo = 0;
@@ -959,9 +959,9 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void KillBlueGroup()
     {
-        temp = 0;
+        starSlot = 0;
         killType = 6;
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             killType = 14;
         }
@@ -970,14 +970,14 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss2Active || Globals.boss4Active)
             {
                 spawnOrb = daSecondBoss.IsVirusCorrect(0);
             }
         }
-        foreach (CreepPurple gg in blueGroup)
+        foreach (CreepPurple blue in blueGroup)
         {
             if(spawnOrb)
             {
@@ -987,17 +987,17 @@ public class MASTERSCRIPT : MonoBehaviour
                     // the first boss's viruses pass false.
                     StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(true));
                 }
-                Globals.fX.SpawnOrb2(gg.transform);
-                FxCommander.softStar[temp].startColor = checkerColor[3];
-                FxCommander.softStarBaby[temp].startColor = checkerColor[3];
-                FxCommander.softStar[temp].transform.position = gg.transform.position;
-                FxCommander.softStar[temp].Play();
-                temp += 1;
-                StartCoroutine(gg.Die());
+                Globals.fX.SpawnOrb2(blue.transform);
+                FxCommander.softStar[starSlot].startColor = checkerColor[3];
+                FxCommander.softStarBaby[starSlot].startColor = checkerColor[3];
+                FxCommander.softStar[starSlot].transform.position = blue.transform.position;
+                FxCommander.softStar[starSlot].Play();
+                starSlot += 1;
+                StartCoroutine(blue.Die());
             }
             else
             {
-                gg.Incorrect();
+                blue.Incorrect();
             }
         }
         if(spawnOrb)
@@ -1008,9 +1008,9 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             KillCombo();
         }
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -1061,25 +1061,25 @@ public class MASTERSCRIPT : MonoBehaviour
     public IEnumerator KillPinky(Transform pinky)
     {
         killType = 7;
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             killType = 15;
         }
         spawnOrb = false;
         pinkCombo = 0;
-        var thePinky = (Creep4Eyes) pinky.GetComponent(typeof(Creep4Eyes));
+        var thePinky = pinky.GetComponent<Creep4Eyes>();
         if (reqVirus[killType] == icons[0].spriteName && !Globals.bossFight)
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss2Active || Globals.boss4Active)
             {
                 spawnOrb = daSecondBoss.IsVirusCorrect(1);
             }
         }
-        foreach (GameObject yep in pinkGroup)
+        foreach (GameObject target in pinkGroup)
         {
             if (spawnOrb)
             {
@@ -1089,11 +1089,11 @@ public class MASTERSCRIPT : MonoBehaviour
                 }
                 // Both branches send the same message; whether orbs appear is decided after the
                 // wait below.
-                yep.SendMessage("GetPinkBombed", pinky);
+                target.SendMessage("GetPinkBombed", pinky);
             }
             else
             {
-                yep.SendMessage("GetPinkBombed", pinky);
+                target.SendMessage("GetPinkBombed", pinky);
             }
         }
         if(spawnOrb)
@@ -1116,9 +1116,9 @@ public class MASTERSCRIPT : MonoBehaviour
             KillCombo();
             StartCoroutine(thePinky.PersonalIncorrect());
         }
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -1140,9 +1140,9 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         if (pinkGroup.Count > 0)
         {
-            foreach(GameObject gg in pinkGroup)
+            foreach(GameObject target in pinkGroup)
             {
-                gg.SendMessage("DeHighLight");
+                target.SendMessage("DeHighLight");
             }
             pinkGroup.Clear();
             pinkCombo = 0;
@@ -1172,11 +1172,11 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void TappedOranges()
     {
-        foreach (CreepQuadro gg in orangeGroup)
+        foreach (CreepQuadro orange in orangeGroup)
         {
-            if (gg != null)
+            if (orange != null)
             {
-                StartCoroutine(gg.HeadsUp());
+                StartCoroutine(orange.HeadsUp());
             }
         }
         Globals.sfx.PlaySound(2);
@@ -1192,55 +1192,55 @@ public class MASTERSCRIPT : MonoBehaviour
     public void KillOranges()
     {
         killType = 8;
-        if(Globals.inverted == true) 
+        if(Globals.inverted) 
         {
             killType = 16;
         }
         if (orangeGroup.Count >= 4)        //BUH-BYE ORANGES
         {
-            temp = 0;
+            starSlot = 0;
             spawnOrb = false;
             if(reqVirus[killType] == icons[0].spriteName && !Globals.bossFight)
             {
                 spawnOrb = true;
             }
-            if (Globals.bossFight == true)
+            if (Globals.bossFight)
             {
                 if (Globals.boss1Active || Globals.boss3Active)
                 {
                     spawnOrb = daBoss.IsVirusCorrect(3);
                 }
             }
-            foreach (CreepQuadro gg in orangeGroup)
+            foreach (CreepQuadro orange in orangeGroup)
             {
                 
                 if(spawnOrb)
                 {
                     // The orange list can hold destroyed creatures, hence the null checks. Only
                     // the first four get a soft star, but every orange present dies.
-                    if (gg != null)
+                    if (orange != null)
                     {
-                        if (temp < 4)
+                        if (starSlot < 4)
                         {
                             if (doublePanel)
                             {
                                 StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(false));
                             }
-                            Globals.fX.SpawnOrb2(gg.transform);
-                            FxCommander.softStar[temp].startColor = checkerColor[5];
-                            FxCommander.softStarBaby[temp].startColor = checkerColor[5];
-                            FxCommander.softStar[temp].transform.position = gg.transform.position;
-                            FxCommander.softStar[temp].Play();
-                            temp += 1;
+                            Globals.fX.SpawnOrb2(orange.transform);
+                            FxCommander.softStar[starSlot].startColor = checkerColor[5];
+                            FxCommander.softStarBaby[starSlot].startColor = checkerColor[5];
+                            FxCommander.softStar[starSlot].transform.position = orange.transform.position;
+                            FxCommander.softStar[starSlot].Play();
+                            starSlot += 1;
                         }
-                        StartCoroutine(gg.Die());
+                        StartCoroutine(orange.Die());
                     }
                 }
                 else
                 {
-                    if (gg != null)
+                    if (orange != null)
                     {
-                        gg.Incorrect();
+                        orange.Incorrect();
                     }
                 }
             }
@@ -1252,9 +1252,9 @@ public class MASTERSCRIPT : MonoBehaviour
             {
                 KillCombo();
             }
-            if(spawnOrb == false)
+            if(!spawnOrb)
             {
-                if(director.inverto == true)
+                if(director.inverto)
                 {
                     if(InvertoChecker(killType))
                     {
@@ -1281,11 +1281,11 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         if (orangeGroup.Count > 0)
         {
-            foreach (CreepQuadro gg in orangeGroup)
+            foreach (CreepQuadro orange in orangeGroup)
             {
-                if (gg != null)
+                if (orange != null)
                 {
-                    StartCoroutine(gg.DigIn());
+                    StartCoroutine(orange.DigIn());
                 }
             }
         }
@@ -1318,10 +1318,10 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         spawnOrb = false;
         purpleCombo = 0;
-        temp = 0;
+        starSlot = 0;
         // The director's first virus is stored in the shared tenseiVirus slot.
         tenseiVirus = director.GetVirus(0);
-        if (Globals.inverted == true)
+        if (Globals.inverted)
         {
             // In normal mode killType keeps whatever value was set earlier.
             killType = 17;
@@ -1330,14 +1330,14 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             spawnOrb = true;
         }
-        if (Globals.bossFight == true)
+        if (Globals.bossFight)
         {
             if (Globals.boss2Active || Globals.boss4Active)
             {
                 spawnOrb = daSecondBoss.IsVirusCorrect(2);
             }
         }
-        foreach (CreepBomb gg in bombGroup)
+        foreach (CreepBomb bomb in bombGroup)
         {
             if (spawnOrb)
             {
@@ -1345,27 +1345,27 @@ public class MASTERSCRIPT : MonoBehaviour
                 {
                     StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(true));
                 }
-                Globals.fX.SpawnOrb2(gg.transform);
-                FxCommander.softStar[temp].startColor = checkerColor[6];
-                FxCommander.softStarBaby[temp].startColor = checkerColor[6];
-                FxCommander.softStar[temp].transform.position = gg.transform.position;
-                FxCommander.softStar[temp].Play();
-                temp += 1;
+                Globals.fX.SpawnOrb2(bomb.transform);
+                FxCommander.softStar[starSlot].startColor = checkerColor[6];
+                FxCommander.softStarBaby[starSlot].startColor = checkerColor[6];
+                FxCommander.softStar[starSlot].transform.position = bomb.transform.position;
+                FxCommander.softStar[starSlot].Play();
+                starSlot += 1;
             }
-            if(gg != null)
+            if(bomb != null)
             {
-                StartCoroutine(gg.DieBomb());
+                StartCoroutine(bomb.DieBomb());
             }
         }
         // Bombs begin dying one frame before the material fade and the recovery of affected
         // objects.
         yield return null;
         StartCoroutine(BombFadeBack());
-        foreach (GameObject yes in bombedStuff)
+        foreach (GameObject bombed in bombedStuff)
         {
-            if(yes != null)
+            if(bombed != null)
             {
-                yes.SendMessage("BombRecover");
+                bombed.SendMessage("BombRecover");
             }
         }
         if(spawnOrb)
@@ -1376,9 +1376,9 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             KillCombo();
         }
-        if(spawnOrb == false)
+        if(!spawnOrb)
         {
-            if(director.inverto == true)
+            if(director.inverto)
             {
                 if(InvertoChecker(killType))
                 {
@@ -1400,18 +1400,18 @@ public class MASTERSCRIPT : MonoBehaviour
         if (bombGroup.Count >0 )
         {
             StartCoroutine(BombFadeBack());
-            foreach (CreepBomb gg in bombGroup)
+            foreach (CreepBomb bomb in bombGroup)
             {
-                if (gg != null)
+                if (bomb != null)
                 {
-                    gg.DeHighLight();
+                    bomb.DeHighLight();
                 }
             }
-            foreach (GameObject yes in bombedStuff)
+            foreach (GameObject bombed in bombedStuff)
             {
-                if (yes != null)
+                if (bombed != null)
                 {
-                    yes.SendMessage("BombRecover");
+                    bombed.SendMessage("BombRecover");
                 }
             }
             bombedStuff.Clear();
@@ -1457,12 +1457,12 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator CameraTrackFury(Transform virusRot)
     {
-        float tt = 0;
+        float time = 0;
         var targetRotation = Quaternion.LookRotation(virusRot.position - camRoot.position);
-        while(tt < 1 && ballRotating == false)
+        while(time < 1 && !ballRotating)
         {
-            camRoot.rotation = Quaternion.Slerp(camRoot.rotation, targetRotation, tt);
-            tt += Time.deltaTime;
+            camRoot.rotation = Quaternion.Slerp(camRoot.rotation, targetRotation, time);
+            time += Time.deltaTime;
             yield return null;
         }
     }
@@ -1489,18 +1489,18 @@ public class MASTERSCRIPT : MonoBehaviour
     
     /// <summary>
     /// Brings the camera rig back to the origin in about 1/4 s. The extra orbit angle falls from 2
-    /// to 0 degrees a frame as ttt goes from 0 to 1.
+    /// to 0 degrees a frame as time goes from 0 to 1.
     /// </summary>
     public IEnumerator RevertCam()
     {
-        float ttt = 0; 
-        var ww = ttt;
-        while(ttt < 1)
+        float time = 0; 
+        float angle = 0;
+        while(time < 1)
         {
-            camRoot.position = Vector3.Slerp(camRoot.position, Vector3.zero, ttt);
-            ttt += Time.deltaTime * 4;
-            ww = ttt * -2 + 2;
-            camRoot.RotateAround(furyBulletRoot.position, furyBulletRoot.right, ww);
+            camRoot.position = Vector3.Slerp(camRoot.position, Vector3.zero, time);
+            time += Time.deltaTime * 4;
+            angle = time * -2 + 2;
+            camRoot.RotateAround(furyBulletRoot.position, furyBulletRoot.right, angle);
             yield return null;
         }
     }
@@ -1525,11 +1525,11 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         if (furyGroup.Count > 0)
         {
-            foreach (CreepFury gg in furyGroup)
+            foreach (CreepFury fury in furyGroup)
             {
-                if (gg != null)
+                if (fury != null)
                 {
-                    gg.DeHighLight();
+                    fury.DeHighLight();
                 }
             }
             furyGroup.Clear();
@@ -1546,9 +1546,9 @@ public class MASTERSCRIPT : MonoBehaviour
         if (furyGroup.Count >= 4)
         {
             killType = 10;
-            temp = 0;
+            starSlot = 0;
             spawnOrb = false;
-            if (Globals.inverted == true)
+            if (Globals.inverted)
             {
                 killType = 18;
             }
@@ -1556,14 +1556,14 @@ public class MASTERSCRIPT : MonoBehaviour
             {
                 spawnOrb = true;
             }
-            if (Globals.bossFight == true)
+            if (Globals.bossFight)
             {
                 if (Globals.boss2Active || Globals.boss4Active)
                 {
                     spawnOrb = daSecondBoss.IsVirusCorrect(3);
                 }
             }
-            foreach (CreepFury gg in furyGroup)
+            foreach (CreepFury fury in furyGroup)
             {
                 if (spawnOrb)
                 {
@@ -1571,28 +1571,28 @@ public class MASTERSCRIPT : MonoBehaviour
                     {
                         StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(true));
                     }
-                    Globals.fX.SpawnOrb2(gg.transform);
-                    FxCommander.softStar[temp].startColor = checkerColor[7];
-                    FxCommander.softStarBaby[temp].startColor = checkerColor[7];
-                    FxCommander.softStar[temp].transform.position = gg.transform.position;
-                    FxCommander.softStar[temp].Play();
-                    temp += 1;
+                    Globals.fX.SpawnOrb2(fury.transform);
+                    FxCommander.softStar[starSlot].startColor = checkerColor[7];
+                    FxCommander.softStarBaby[starSlot].startColor = checkerColor[7];
+                    FxCommander.softStar[starSlot].transform.position = fury.transform.position;
+                    FxCommander.softStar[starSlot].Play();
+                    starSlot += 1;
                     // The soft star index wraps after 4, so a fury group larger than five reuses
                     // stars 0 to 4.
-                    if(temp > 4) 
+                    if(starSlot > 4) 
                     {
-                        temp = 0;
+                        starSlot = 0;
                     }
-                    if (gg != null)
+                    if (fury != null)
                     {
-                        StartCoroutine(gg.Die());
+                        StartCoroutine(fury.Die());
                     }
                 }
                 else
                 {
-                    if (gg != null)
+                    if (fury != null)
                     {
-                        gg.Incorrect();
+                        fury.Incorrect();
                     }
                 }
             }
@@ -1604,9 +1604,9 @@ public class MASTERSCRIPT : MonoBehaviour
             {
                 KillCombo();
             }
-            if(spawnOrb == false)
+            if(!spawnOrb)
             {
-                if(director.inverto == true)
+                if(director.inverto)
                 {
                     if(InvertoChecker(killType))
                     {
