@@ -172,7 +172,7 @@ public class MASTERSCRIPT : MonoBehaviour
     private RepairMaster repairMaster;
     private GameObject[] bots;
     private int botKills;
-    private int randomNum;
+    private int iconOffset;
     private int startnum;
     private float orbPitch = 1;
     private ParticleSystem electricGood;
@@ -1625,7 +1625,7 @@ public class MASTERSCRIPT : MonoBehaviour
     
     public void InitRepairBot()
     {
-        repairMaster = (RepairMaster) GetComponent(typeof(RepairMaster));
+        repairMaster = GetComponent<RepairMaster>();
     }
     
     
@@ -1650,7 +1650,7 @@ public class MASTERSCRIPT : MonoBehaviour
         {
             if(bot != null)
             {
-                ((RepairBot) bot.GetComponent(typeof(RepairBot))).HighLight();
+                bot.GetComponent<RepairBot>().HighLight();
             }
         }
         Globals.sfx.PlaySound(6);
@@ -1664,14 +1664,14 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void DeselectRepairBot()
     {
-        if (!ReferenceEquals(bots,null))
+        if (bots != null)
         {
             StartCoroutine(repairMaster.DeactivatePie());
             foreach(GameObject bot in bots)
             {
                 if(bot != null)
                 {
-                    ((RepairBot) bot.GetComponent(typeof(RepairBot))).DeHighLight();
+                    bot.GetComponent<RepairBot>().DeHighLight();
                 }
             }
             bots = null;
@@ -1691,13 +1691,13 @@ public class MASTERSCRIPT : MonoBehaviour
             // be a normal-range value.
             if (who == GetCurrentIcon()) 
             {
-                StartCoroutine(((RepairBot) bots[botKills].GetComponent(typeof(RepairBot))).GoodExplode());
+                StartCoroutine(bots[botKills].GetComponent<RepairBot>().GoodExplode());
                 IncreaseCombo();
                 repairMatches = true;
             } 
             else 
             {
-                StartCoroutine(((RepairBot) bots[botKills].GetComponent(typeof(RepairBot))).BadExplode());
+                StartCoroutine(bots[botKills].GetComponent<RepairBot>().BadExplode());
                 KillCombo();
                 repairMatches = false;
             }
@@ -1938,7 +1938,7 @@ public class MASTERSCRIPT : MonoBehaviour
             } 
             else 
             {
-                if(director.inverto == true)
+                if(director.inverto)
                 {
                     if (director.tutorialInverto)
                     {
@@ -1951,13 +1951,13 @@ public class MASTERSCRIPT : MonoBehaviour
                         // normal icon, 5 choose the inverted one.
                         if (UnityEngine.Random.Range(0, 11) >= 5) 
                         {
-                            randomNum = 0;
+                            iconOffset = 0;
                         }
                         else 
                         {
-                            randomNum = 8;
+                            iconOffset = 8;
                         }
-                        icons[i].spriteName = reqVirus[whichVirusToSpawn[UnityEngine.Random.Range(startnum, virusCount)] + randomNum];
+                        icons[i].spriteName = reqVirus[whichVirusToSpawn[UnityEngine.Random.Range(startnum, virusCount)] + iconOffset];
                     }
                 }
                 else 
@@ -2156,8 +2156,8 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public void InitElectric()
     {
-        electricGood = (ParticleSystem)(globe.transform.FindChild("ElectricGood")).GetComponent(typeof(ParticleSystem));
-        electricBad = (ParticleSystem)(globe.transform.FindChild("ElectricBad")).GetComponent(typeof(ParticleSystem));
+        electricGood = globe.transform.FindChild("ElectricGood").GetComponent<ParticleSystem>();
+        electricBad = globe.transform.FindChild("ElectricBad").GetComponent<ParticleSystem>();
     }
     
     
@@ -2185,7 +2185,7 @@ public class MASTERSCRIPT : MonoBehaviour
         screenSplash.color = checkers[0].color;
         screenSplash.animation.Play();
         // Boss fights have no tray; the kill only shakes the camera.
-        if(Globals.bossFight == true)
+        if(Globals.bossFight)
         {
             CameraShake();
             yield break;
@@ -2221,7 +2221,7 @@ public class MASTERSCRIPT : MonoBehaviour
                 // Waits one frame after IncreaseOrbs before asking how many orbs remain.
                 yield return null;
                 var remainingOrbs = theTimer.GetRemainingOrbs();
-                if(Globals.inverted == true) 
+                if(Globals.inverted) 
                 {
                     ElectrifyGood();
                 } 
@@ -2251,9 +2251,9 @@ public class MASTERSCRIPT : MonoBehaviour
                 } 
                 else 
                 {
-                    if(director.inverto == true)
+                    if(director.inverto)
                     {
-                        if (director.tutorialInverto == true)
+                        if (director.tutorialInverto)
                         {
                             icons[0].spriteName = reqVirus[whichVirusToSpawn[UnityEngine.Random.Range(startnum, virusCount)]+ 8];
                         }
@@ -2261,13 +2261,13 @@ public class MASTERSCRIPT : MonoBehaviour
                         {
                             if (UnityEngine.Random.Range(0, 11) >= 5) 
                             {
-                                randomNum = 0;
+                                iconOffset = 0;
                             }
                             else 
                             {
-                                randomNum = 8;
+                                iconOffset = 8;
                             }
-                            icons[0].spriteName = reqVirus[whichVirusToSpawn[UnityEngine.Random.Range(startnum, virusCount)] + randomNum];
+                            icons[0].spriteName = reqVirus[whichVirusToSpawn[UnityEngine.Random.Range(startnum, virusCount)] + iconOffset];
                         }
                     }
                     else 
@@ -2288,28 +2288,28 @@ public class MASTERSCRIPT : MonoBehaviour
                 while(t < 1)
                 {
                     var subTempX1 = Mathf.SmoothStep(iconTemp[1], trays[0].localPosition.x, t);
-                    Vector3 _locIcoo1 = icons[1].transform.localPosition;
-                    _locIcoo1.x = subTempX1;
-                    icons[1].transform.localPosition = _locIcoo1;
+                    Vector3 icon1Pos = icons[1].transform.localPosition;
+                    icon1Pos.x = subTempX1;
+                    icons[1].transform.localPosition = icon1Pos;
                     var subTempX2 = Mathf.SmoothStep(iconTemp[2], trays[1].localPosition.x, t);
-                    Vector3 _locIcoo2 = icons[2].transform.localPosition;
-                    _locIcoo2.x = subTempX2;
-                    icons[2].transform.localPosition = _locIcoo2;
+                    Vector3 icon2Pos = icons[2].transform.localPosition;
+                    icon2Pos.x = subTempX2;
+                    icons[2].transform.localPosition = icon2Pos;
                     var subTempX3 = Mathf.SmoothStep(iconTemp[3], trays[2].localPosition.x, t);
-                    Vector3 _locIcoo = icons[3].transform.localPosition;
-                    _locIcoo.x = subTempX3;
-                    icons[3].transform.localPosition = _locIcoo;
+                    Vector3 icon3Pos = icons[3].transform.localPosition;
+                    icon3Pos.x = subTempX3;
+                    icons[3].transform.localPosition = icon3Pos;
                     var subTempY = Mathf.SmoothStep(icon0, trays[3].localPosition.y, t);
-                    Vector3 _locaa = icons[0].transform.localPosition;
-                    _locaa.y = subTempY;
-                    icons[0].transform.localPosition = _locaa;
+                    Vector3 icon0Pos = icons[0].transform.localPosition;
+                    icon0Pos.y = subTempY;
+                    icons[0].transform.localPosition = icon0Pos;
                     t += Time.deltaTime * 3;
                     yield return null;
                 }
-                (icons[1]).transform.localPosition = trays[0].localPosition;
-                (icons[2]).transform.localPosition = trays[1].localPosition;
-                (icons[3]).transform.localPosition = trays[2].localPosition;
-                (icons[0]).transform.localPosition = trays[3].localPosition;
+                icons[1].transform.localPosition = trays[0].localPosition;
+                icons[2].transform.localPosition = trays[1].localPosition;
+                icons[3].transform.localPosition = trays[2].localPosition;
+                icons[0].transform.localPosition = trays[3].localPosition;
                 // Rotates the icons array left by one, using icons[4] as a spare slot, so icons[0]
                 // is again the front target. icons needs at least 5 entries.
                 icons[4] = icons[0];
