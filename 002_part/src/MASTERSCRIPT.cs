@@ -233,7 +233,7 @@ public class MASTERSCRIPT : MonoBehaviour
         PauseState = thePAUSE.animation["PauseAnimation"];
         theHUDanim = theHUD.animation["HUDEntry"];
         hudHud = theHUD.transform.FindChild("HUD").gameObject;
-        nucleusCode = (NucleusCode) pureRoot.GetComponent(typeof(NucleusCode));
+        nucleusCode = pureRoot.GetComponent<NucleusCode>();
         yellowArray = new GameObject[4];
         redActive = true;
         // These selection lists are static and outlive the scene, so a restart would otherwise
@@ -2432,8 +2432,8 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         bioLaserON = true;
         HUD_CircleAnim = HUD_Circle.animation["Hud_Circles"];
-        bioLaserCounter = (UILabel) button_biolaser.transform.FindChild("ButtonGroupBio/CoolDown").GetComponent(typeof(UILabel));
-        bioLaserIconDark = (UISprite) button_biolaser.transform.FindChild("ButtonGroupBio/IconDark").GetComponent(typeof(UISprite));
+        bioLaserCounter = button_biolaser.transform.FindChild("ButtonGroupBio/CoolDown").GetComponent<UILabel>();
+        bioLaserIconDark = button_biolaser.transform.FindChild("ButtonGroupBio/IconDark").GetComponent<UISprite>();
         button_biolaser.enabled = true;
         abilityButton[0].isEnabled = true;
         abilityButton[1].isEnabled = true;
@@ -2449,9 +2449,9 @@ public class MASTERSCRIPT : MonoBehaviour
         // Injection starts from a known time.
         HUD_InjectionAnim.speed = theHUDanim.speed = 1;
         HUD_InjectionAnim.time = theHUDanim.time = 0;
-        injectionCounter = (UILabel) button_injection.transform.FindChild("ButtonGroupInj/CoolDown").GetComponent(typeof(UILabel));
-        injectSelection = (UISprite) HUD_Injection.transform.FindChild("CurrentVirus").GetComponent(typeof(UISprite));
-        injectionIconDark = (UISprite) button_injection.transform.FindChild("ButtonGroupInj/IconDark").GetComponent(typeof(UISprite));
+        injectionCounter = button_injection.transform.FindChild("ButtonGroupInj/CoolDown").GetComponent<UILabel>();
+        injectSelection = HUD_Injection.transform.FindChild("CurrentVirus").GetComponent<UISprite>();
+        injectionIconDark = button_injection.transform.FindChild("ButtonGroupInj/IconDark").GetComponent<UISprite>();
         button_injection.enabled = true;
         abilityButton[2].isEnabled = true;
         abilityButton[3].isEnabled = true;
@@ -2462,15 +2462,15 @@ public class MASTERSCRIPT : MonoBehaviour
     public void InitBiotics()
     {
         bioticsON = true;
-        bioticsCounter = (UILabel) button_biotics.transform.FindChild("ButtonGroupAnti/CoolDown").GetComponent(typeof(UILabel));
-        bioticsIconDark = (UISprite) button_biotics.transform.FindChild("ButtonGroupAnti/IconDark").GetComponent(typeof(UISprite));
+        bioticsCounter = button_biotics.transform.FindChild("ButtonGroupAnti/CoolDown").GetComponent<UILabel>();
+        bioticsIconDark = button_biotics.transform.FindChild("ButtonGroupAnti/IconDark").GetComponent<UISprite>();
         bioticsReady = true;
         // boss1 and boss2 pick which boss an antibiotics shot can hit.
-        if(Globals.boss1Active == true || Globals.boss3Active == true)
+        if(Globals.boss1Active || Globals.boss3Active)
         {
             boss1 = true;
         }
-        if(Globals.boss2Active == true || Globals.boss4Active == true)
+        if(Globals.boss2Active || Globals.boss4Active)
         {
             boss2 = true;
         }
@@ -2573,7 +2573,7 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator BioLaserCoolDown()
     {
-        if(bioLaserReady == true)
+        if(bioLaserReady)
         {
             button_biolaser.enabled = false;
             abilityButton[0].isEnabled = false;
@@ -2646,7 +2646,7 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator Injection()
     {
-        if (Globals.bossFight == false)
+        if (!Globals.bossFight)
         {
             injectSelection.spriteName = icons[0].spriteName;
         }
@@ -2735,7 +2735,7 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator InjectionCoolDown()
     {
-        if(injectionReady == true)
+        if(injectionReady)
         {
             injectionReady = false;
             button_injection.enabled = false;
@@ -2809,105 +2809,105 @@ public class MASTERSCRIPT : MonoBehaviour
         else
         {
             killType = 200;
-            int spit = default(int);
-            var thepot = false;
-            var korpot = false;
-            // spit is the slot on the boss; korpot picks the second boss (blue, pink, bomb, fury)
+            int slot = 0;
+            var bossPresent = false;
+            var secondBoss = false;
+            // slot is the boss's slot; secondBoss picks the second boss (blue, pink, bomb, fury)
             // over the first.
             switch (currentSelect)
             {
                 case virus.yellow:
-                    spit = 0;
-                    if(boss1 == true)
+                    slot = 0;
+                    if(boss1)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = false;
+                    secondBoss = false;
                     break;
                 
                 case virus.red:
-                    spit = 1;
-                    if(boss1 == true)
+                    slot = 1;
+                    if(boss1)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = false;
+                    secondBoss = false;
                     break;
                 
                 case virus.green:
-                    spit = 2;
-                    if(boss1 == true)
+                    slot = 2;
+                    if(boss1)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = false;
+                    secondBoss = false;
                     break;
                 
                 case virus.orange:
-                    spit = 3;
-                    if(boss1 == true)
+                    slot = 3;
+                    if(boss1)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = false;
+                    secondBoss = false;
                     break;
                 
                 case virus.blue:
-                    spit = 0;
-                    if(boss2 == true)
+                    slot = 0;
+                    if(boss2)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = true;
+                    secondBoss = true;
                     break;
                 
                 case virus.pink:
-                    spit = 1;
-                    if(boss2 == true)
+                    slot = 1;
+                    if(boss2)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = true;
+                    secondBoss = true;
                     break;
 
                 case virus.bomb:
-                    spit = 2;
-                    if(boss2 == true)
+                    slot = 2;
+                    if(boss2)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = true;
+                    secondBoss = true;
                     break;
                 
                 case virus.fury:
-                    spit = 3;
-                    if(boss2 == true)
+                    slot = 3;
+                    if(boss2)
                     {
-                        thepot = true;
+                        bossPresent = true;
                     }
-                    korpot = true;
+                    secondBoss = true;
                     break;
                 
                 default:
                     break;
             }
-            var bollocks = !korpot ? daBoss.IsVirusCorrect(spit) : daSecondBoss.IsVirusCorrect(spit);
-            if(bollocks && thepot != false)
+            var correct = !secondBoss ? daBoss.IsVirusCorrect(slot) : daSecondBoss.IsVirusCorrect(slot);
+            if(correct && bossPresent)
             {
                 if (doublePanel)
                 {
-                    StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(korpot));
+                    StartCoroutine(FinalBoss_PanelManager.instance.SetPanel(secondBoss));
                 }
                 Globals.sfx.PlaySound(49);
                 Globals.sfx.PlaySound(45);
                 FxCommander.magicPoof.Play();
-                if (!korpot)
+                if (!secondBoss)
                 {
-                    StartCoroutine(daBoss.GetHitInstant(spit));
+                    StartCoroutine(daBoss.GetHitInstant(slot));
                 }
                 else
                 {
-                    StartCoroutine(daSecondBoss.GetHitInstant(spit));
+                    StartCoroutine(daSecondBoss.GetHitInstant(slot));
                 }
                 // In boss fights the cooldown starts only on a successful hit, and it runs in the
                 // tutorial too.
@@ -2968,8 +2968,8 @@ public class MASTERSCRIPT : MonoBehaviour
     
     public void InitBossAbilityHelpers()
     {
-        helper1 = (UISprite) button_injection.transform.FindChild("ButtonGroupInj/helper").GetComponent(typeof(UISprite));
-        helper2 = (UISprite) button_biotics.transform.FindChild("ButtonGroupAnti/helper").GetComponent(typeof(UISprite));
+        helper1 = button_injection.transform.FindChild("ButtonGroupInj/helper").GetComponent<UISprite>();
+        helper2 = button_biotics.transform.FindChild("ButtonGroupAnti/helper").GetComponent<UISprite>();
         // Boss fights start with blue selected, so the helpers show a virus before the first tap.
         SelectVirus(virus.blue);
         if(Globals.boss3Active)
@@ -3038,21 +3038,21 @@ public class MASTERSCRIPT : MonoBehaviour
         float tt = 0;
         camFadePanel.color = Color.white;
         camFadePanel.enabled = true;
-        var _colY = camFadePanel.color;
-        _colY.a = 1;
-        camFadePanel.color = _colY;
+        var fullColor = camFadePanel.color;
+        fullColor.a = 1;
+        camFadePanel.color = fullColor;
         while(tt < 1)
         {
-            var _colX = camFadePanel.color;
+            var fadeColor = camFadePanel.color;
             var light = 1 - tt;
-            _colX.a = light;
-            camFadePanel.color = _colX;
+            fadeColor.a = light;
+            camFadePanel.color = fadeColor;
             tt += Time.deltaTime * 3;
             yield return null;
         }
-        var _colZ = camFadePanel.color;
-        _colZ.a = 0;
-        camFadePanel.color = _colZ;
+        var endColor = camFadePanel.color;
+        endColor.a = 0;
+        camFadePanel.color = endColor;
         camFadePanel.enabled = false;
     }
     
@@ -3063,36 +3063,36 @@ public class MASTERSCRIPT : MonoBehaviour
     {
         float tt = 0;
         camFadePanel.color = Color.white;
-        var _colZ = camFadePanel.color;
-        _colZ.a = 0;
-        camFadePanel.color = _colZ;
+        var startColor = camFadePanel.color;
+        startColor.a = 0;
+        camFadePanel.color = startColor;
         camFadePanel.enabled = true;
         while(tt < 1)
         {
-            var _colX = camFadePanel.color;
+            var fadeColor = camFadePanel.color;
             float light = tt;
-            _colX.a = light;
-            camFadePanel.color = _colX;
+            fadeColor.a = light;
+            camFadePanel.color = fadeColor;
             tt += Time.deltaTime * 6;
             yield return null;
         }
-        var _colY = camFadePanel.color;
-        _colY.a = 1;
-        camFadePanel.color = _colY;
+        var fullColor = camFadePanel.color;
+        fullColor.a = 1;
+        camFadePanel.color = fullColor;
         yield return new WaitForSeconds (0.2f);
         tt = 0;
         while(tt < 1)
         {
-            var _colX = camFadePanel.color;
+            var fadeColor = camFadePanel.color;
             var light = 1 - tt;
-            _colX.a = light;
-            camFadePanel.color = _colX;
+            fadeColor.a = light;
+            camFadePanel.color = fadeColor;
             tt += Time.deltaTime * 3;
             yield return null;
         }
-        var _colW = camFadePanel.color;
-        _colW.a = 0;
-        camFadePanel.color = _colW;
+        var endColor = camFadePanel.color;
+        endColor.a = 0;
+        camFadePanel.color = endColor;
         camFadePanel.enabled = false;
     }
     
