@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 
 [Serializable]
 public class Boss1 : MonoBehaviour
@@ -149,13 +147,9 @@ public class Boss1 : MonoBehaviour
 		armor = 4;
 		bossLevel = 0;
 		bodyPartHP = new int[4];
-		int num = 0;
-		int[] array = bodyPartHP;
-		int num2 = array.Length;
-		while (num < num2)
+		for (int i = 0; i < bodyPartHP.Length; i++)
 		{
-			array[num] = bodyHits;
-			num++;
+			bodyPartHP[i] = bodyHits;
 		}
 	}
 
@@ -178,13 +172,9 @@ public class Boss1 : MonoBehaviour
 	public virtual void CacheColour()
 	{
 		originalColor = new Color[4];
-		int num = 0;
-		Color[] array = originalColor;
-		int num2 = array.Length;
-		while (num < num2)
+		for (int i = 0; i < originalColor.Length; i++)
 		{
-			array[num] = bodyMesh[num].material.color;
-			num++;
+			originalColor[i] = bodyMesh[i].material.color;
 		}
 	}
 
@@ -201,12 +191,12 @@ public class Boss1 : MonoBehaviour
 		// Segment spacing scales with speed so the trail keeps pace. At speed 24 the spacing is
 		// 1.2, giving 4 segments, one body every pivot and 6 pivots in all. At speed 12 the
 		// spacing is 0.6, giving 8 segments, a body every 2nd pivot and 10 pivots.
-		float num = 1.2f * (speed / 24f);
-		float num2 = Mathf.Ceil(4.8f / num);
-		float num3 = num2 / 4f;
+		float spacing = 1.2f * (speed / 24f);
+		float segments = Mathf.Ceil(4.8f / spacing);
+		float pivotsPerBody = segments / 4f;
 		// The two extra slots are for Pivot0 and Pivot1, which already exist in the prefab. Every
 		// pivot array must be sized from aLength.
-		aLength = num2 + 2f;
+		aLength = segments + 2f;
 		pivots = new Transform[(int)aLength];
 		rot = new Quaternion[(int)aLength];
 		pos = new Vector3[(int)aLength];
@@ -214,24 +204,23 @@ public class Boss1 : MonoBehaviour
 		pivots[1] = transform.FindChild("Pivot1");
 		float count = 0f;
 		int bodyCount = 2;
-		int i = 2;
-		for (; (float)i < aLength; i++)
+		for (int i = 2; i < aLength; i++)
 		{
 			count += 1f;
-			GameObject gameObject = new GameObject(RuntimeServices.op_Addition("Pivot", i));
-			gameObject.transform.parent = transform;
-			gameObject.transform.localRotation = pivots[0].localRotation;
-			pivots[i] = gameObject.transform;
-			gameObject.transform.localPosition = pivots[0].localPosition + new Vector3(0f, 0f, 0f - num * (float)(i - 1));
-			// This attaches Body2, Body3 and so on to every num3-th generated pivot. At speed 12
-			// they land on pivots 3, 5, 7 and 9, so they ride the trail instead of the head. A
-			// fractional num3 (speed 20 gives 1.25) carries its remainder to the next body.
-			if (count >= num3)
+			GameObject pivot = new GameObject("Pivot" + i);
+			pivot.transform.parent = transform;
+			pivot.transform.localRotation = pivots[0].localRotation;
+			pivots[i] = pivot.transform;
+			pivot.transform.localPosition = pivots[0].localPosition + new Vector3(0f, 0f, 0f - spacing * (i - 1));
+			// This attaches Body2, Body3 and so on to every pivotsPerBody-th generated pivot. At
+			// speed 12 they land on pivots 3, 5, 7 and 9, so they ride the trail instead of the head.
+			// A fractional pivotsPerBody (speed 20 gives 1.25) carries its remainder to the next body.
+			if (count >= pivotsPerBody)
 			{
-				Transform body = this.transform.FindChild(RuntimeServices.op_Addition("Body", bodyCount));
-				body.parent = gameObject.transform;
+				Transform body = this.transform.FindChild("Body" + bodyCount);
+				body.parent = pivot.transform;
 				bodyCount++;
-				count -= num3;
+				count -= pivotsPerBody;
 			}
 			// Builds one pivot per frame. The intro waits for the intro camera animation, so the
 			// tail is normally complete before the arrays are read.
@@ -264,15 +253,15 @@ public class Boss1 : MonoBehaviour
 		}
 		cam.orthographicSize = 3.5f;
 		StartCoroutine(BossScreech(1.4f));
-		Quaternion quaternion = default(Quaternion);
+		Quaternion targetRotation;
 		if (whichBoss != boss.boss4)
 		{
 			if (whichBoss == boss.boss3)
 			{
 				while (isIntro)
 				{
-					quaternion = Quaternion.LookRotation(parent.position - cam.transform.position);
-					cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, quaternion, Time.deltaTime * 6f);
+					targetRotation = Quaternion.LookRotation(parent.position - cam.transform.position);
+					cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, targetRotation, Time.deltaTime * 6f);
 					yield return null;
 				}
 			}
@@ -280,16 +269,16 @@ public class Boss1 : MonoBehaviour
 			{
 				while (isIntro)
 				{
-					quaternion = Quaternion.LookRotation(transform.position - cam.transform.position);
-					cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, quaternion, Time.deltaTime * 6f);
+					targetRotation = Quaternion.LookRotation(transform.position - cam.transform.position);
+					cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, targetRotation, Time.deltaTime * 6f);
 					yield return null;
 				}
 			}
-			float waiter = default(float);
+			float waiter = 0f;
 			while (waiter < 1f)
 			{
-				quaternion = Quaternion.LookRotation(Vector3.zero - cam.transform.position);
-				cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, quaternion, Time.deltaTime * 2f);
+				targetRotation = Quaternion.LookRotation(Vector3.zero - cam.transform.position);
+				cam.transform.rotation = Quaternion.Slerp(cam.transform.rotation, targetRotation, Time.deltaTime * 2f);
 				waiter += Time.deltaTime;
 				yield return null;
 			}
@@ -317,21 +306,18 @@ public class Boss1 : MonoBehaviour
 			// Snapshot every pivot before the head moves. Each pivot from 2 on then takes its
 			// predecessor's old pose, so the tail replays the head's path one frame behind. Pivot1
 			// is skipped here and follows as a child.
-			float t = aLength - 1f;
-			while (t > -1f)
+			for (float i = aLength - 1f; i > -1f; i -= 1f)
 			{
-				rot[(int)t] = pivots[(int)t].localRotation;
-				pos[(int)t] = pivots[(int)t].position;
-				t -= 1f;
+				rot[(int)i] = pivots[(int)i].localRotation;
+				pos[(int)i] = pivots[(int)i].position;
 			}
 			distance = Vector3.Distance(transform.position, currentD.position);
 			transform.position = Vector3.MoveTowards(transform.position, currentD.position, Time.deltaTime * 5f);
 			SmoothLooks(currentD);
-			t = 2f;
-			for (; t < aLength; t += 1f)
+			for (float i = 2f; i < aLength; i += 1f)
 			{
-				pivots[(int)t].position = pos[(int)(t - 1f)];
-				pivots[(int)t].localRotation = rot[(int)(t - 1f)];
+				pivots[(int)i].position = pos[(int)(i - 1f)];
+				pivots[(int)i].localRotation = rot[(int)(i - 1f)];
 			}
 			yield return null;
 		}
@@ -339,21 +325,18 @@ public class Boss1 : MonoBehaviour
 		distance = Vector3.Distance(transform.position, currentD.position);
 		while (distance > 0.5f)
 		{
-			float t2 = aLength - 1f;
-			while (t2 > -1f)
+			for (float i = aLength - 1f; i > -1f; i -= 1f)
 			{
-				rot[(int)t2] = pivots[(int)t2].localRotation;
-				pos[(int)t2] = pivots[(int)t2].position;
-				t2 -= 1f;
+				rot[(int)i] = pivots[(int)i].localRotation;
+				pos[(int)i] = pivots[(int)i].position;
 			}
 			distance = Vector3.Distance(transform.position, currentD.position);
 			transform.position = Vector3.MoveTowards(transform.position, currentD.position, Time.deltaTime * 5f);
 			SmoothLooks(currentD);
-			t2 = 2f;
-			for (; t2 < aLength; t2 += 1f)
+			for (float i = 2f; i < aLength; i += 1f)
 			{
-				pivots[(int)t2].position = pos[(int)(t2 - 1f)];
-				pivots[(int)t2].localRotation = rot[(int)(t2 - 1f)];
+				pivots[(int)i].position = pos[(int)(i - 1f)];
+				pivots[(int)i].localRotation = rot[(int)(i - 1f)];
 			}
 			yield return null;
 		}
@@ -362,21 +345,18 @@ public class Boss1 : MonoBehaviour
 		distance = Vector3.Distance(transform.position, currentD.position);
 		while (distance > 0.5f)
 		{
-			float t3 = aLength - 1f;
-			while (t3 > -1f)
+			for (float i = aLength - 1f; i > -1f; i -= 1f)
 			{
-				rot[(int)t3] = pivots[(int)t3].localRotation;
-				pos[(int)t3] = pivots[(int)t3].position;
-				t3 -= 1f;
+				rot[(int)i] = pivots[(int)i].localRotation;
+				pos[(int)i] = pivots[(int)i].position;
 			}
 			distance = Vector3.Distance(transform.position, currentD.position);
 			transform.position = Vector3.MoveTowards(transform.position, currentD.position, Time.deltaTime * 5f);
 			SmoothLooks(currentD);
-			t3 = 2f;
-			for (; t3 < aLength; t3 += 1f)
+			for (float i = 2f; i < aLength; i += 1f)
 			{
-				pivots[(int)t3].position = pos[(int)(t3 - 1f)];
-				pivots[(int)t3].localRotation = rot[(int)(t3 - 1f)];
+				pivots[(int)i].position = pos[(int)(i - 1f)];
+				pivots[(int)i].localRotation = rot[(int)(i - 1f)];
 			}
 			yield return null;
 		}
@@ -400,8 +380,8 @@ public class Boss1 : MonoBehaviour
 
 	public virtual void SmoothLooks(Transform target)
 	{
-		Quaternion quaternion = Quaternion.LookRotation(target.position - transform.position);
-		transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * 2f);
+		Quaternion targetRotation = Quaternion.LookRotation(target.position - transform.position);
+		transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 2f);
 	}
 
 	public virtual IEnumerator RandomRotate()
@@ -412,11 +392,11 @@ public class Boss1 : MonoBehaviour
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.2f, 0.7f));
 			// A weave is a pitch of up to ±35 degrees on the head (turn times 10). The same turn
 			// value also yaws the parent in Simulate.
-			float yep = UnityEngine.Random.Range(-3.5f, 3.5f);
+			float peakTurn = UnityEngine.Random.Range(-3.5f, 3.5f);
 			t = 0f;
 			while (t < 1f)
 			{
-				turn = Mathf.Lerp(0f, yep, t);
+				turn = Mathf.Lerp(0f, peakTurn, t);
 				// Dividing by 2 makes each ease in or out last about two seconds.
 				t += Time.deltaTime / 2f;
 				Quaternion pivotRotation = pivots[0].localRotation;
@@ -425,13 +405,13 @@ public class Boss1 : MonoBehaviour
 				yield return null;
 			}
 			Quaternion tiltRotation = pivots[0].localRotation;
-			tiltRotation.eulerAngles = new Vector3((0f - yep) * 10f, 270f, 0f);
+			tiltRotation.eulerAngles = new Vector3((0f - peakTurn) * 10f, 270f, 0f);
 			pivots[0].localRotation = tiltRotation;
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.5f, 2.5f));
 			t = 0f;
 			while (t < 1f)
 			{
-				turn = Mathf.Lerp(yep, 0f, t);
+				turn = Mathf.Lerp(peakTurn, 0f, t);
 				t += Time.deltaTime / 2f;
 				Quaternion pivotRotation = pivots[0].localRotation;
 				pivotRotation.eulerAngles = new Vector3((0f - turn) * 10f, 270f, 0f);
@@ -464,7 +444,7 @@ public class Boss1 : MonoBehaviour
 			pos[(int)i] = pivots[(int)i].position;
 		}
 		parent.transform.Rotate(new Vector3(0f, turn, 0f - speed));
-		for (int j = 1; (float)j < aLength; j++)
+		for (int j = 1; j < aLength; j++)
 		{
 			pivots[j].position = pos[j - 1];
 			pivots[j].rotation = rot[j - 1];
@@ -478,7 +458,6 @@ public class Boss1 : MonoBehaviour
 			rot[(int)i] = pivots[(int)i].rotation;
 			pos[(int)i] = pivots[(int)i].position;
 		}
-		int j;
 		// Boss3 and boss4 enter from negative x. They slide right and roll until the parent
 		// crosses x = 0, and then switch to the normal Simulate loop.
 		if (parent.position.x < 0f)
@@ -491,21 +470,21 @@ public class Boss1 : MonoBehaviour
 				// only while the height is below 4.
 				if (whichBoss == boss.boss3)
 				{
-					float num = Mathf.Lerp(transform.localPosition.y, 3.5f, 0.008f);
-					Vector3 vector = transform.localPosition;
-					vector.y = num;
-					transform.localPosition = vector;
+					float y = Mathf.Lerp(transform.localPosition.y, 3.5f, 0.008f);
+					Vector3 localPos = transform.localPosition;
+					localPos.y = y;
+					transform.localPosition = localPos;
 				}
 				else if (whichBoss == boss.boss4)
 				{
-					float y2 = Mathf.Lerp(transform.localPosition.y, 7.5f, 0.008f);
-					Vector3 vector = transform.localPosition;
-					vector.y = y2;
-					transform.localPosition = vector;
+					float y = Mathf.Lerp(transform.localPosition.y, 7.5f, 0.008f);
+					Vector3 localPos = transform.localPosition;
+					localPos.y = y;
+					transform.localPosition = localPos;
 				}
 			}
 		}
-		for (j = 1; j < aLength; j++)
+		for (int j = 1; j < aLength; j++)
 		{
 			pivots[j].position = pos[j - 1];
 			pivots[j].rotation = rot[j - 1];
@@ -643,29 +622,29 @@ public class Boss1 : MonoBehaviour
 
 	public virtual IEnumerator BlinkChecker(int whichPart)
 	{
-		UISprite blinkChecker = null;
+		UISprite segment = null;
 		switch (whichPart)
 		{
 		case 0:
-			blinkChecker = barSet1[bodyHits - bodyPartHP[whichPart]];
+			segment = barSet1[bodyHits - bodyPartHP[whichPart]];
 			break;
 		case 1:
-			blinkChecker = barSet2[bodyHits - bodyPartHP[whichPart]];
+			segment = barSet2[bodyHits - bodyPartHP[whichPart]];
 			break;
 		case 2:
-			blinkChecker = barSet3[bodyHits - bodyPartHP[whichPart]];
+			segment = barSet3[bodyHits - bodyPartHP[whichPart]];
 			break;
 		case 3:
-			blinkChecker = barSet4[bodyHits - bodyPartHP[whichPart]];
+			segment = barSet4[bodyHits - bodyPartHP[whichPart]];
 			break;
 		}
-		blinkChecker.color = barColor[whichPart];
+		segment.color = barColor[whichPart];
 		int i = 0;
 		while (i < 3)
 		{
-			blinkChecker.enabled = false;
+			segment.enabled = false;
 			yield return new WaitForSeconds(0.1f);
-			blinkChecker.enabled = true;
+			segment.enabled = true;
 			yield return new WaitForSeconds(0.1f);
 			i++;
 		}
@@ -716,9 +695,9 @@ public class Boss1 : MonoBehaviour
 		}
 	}
 
-	public virtual bool IsVirusCorrect(int num)
+	public virtual bool IsVirusCorrect(int whichPart)
 	{
-		return bodyPartHP[num] != 0;
+		return bodyPartHP[whichPart] != 0;
 	}
 
 	/// <summary>
@@ -733,7 +712,7 @@ public class Boss1 : MonoBehaviour
 		Globals.sfx.PauseBossTrack();
 		Globals.gameActive = false;
 		Globals.mS.CameraShake();
-		float perc = default(float);
+		float perc = 0f;
 		while (tt < 1f)
 		{
 			tt += Time.deltaTime * 2f;
@@ -782,55 +761,39 @@ public class Boss1 : MonoBehaviour
 		}
 	}
 
-	public virtual void ClearBarSet(int num)
+	public virtual void ClearBarSet(int whichPart)
 	{
-		switch (num)
+		switch (whichPart)
 		{
 		case 0:
 		{
-			int num5 = 0;
-			UISprite[] array3 = barSet1;
-			int num6 = array3.Length;
-			while (num5 < num6)
+			for (int i = 0; i < barSet1.Length; i++)
 			{
-				array3[num5].color = Color.black;
-				num5++;
+				barSet1[i].color = Color.black;
 			}
 			break;
 		}
 		case 1:
 		{
-			int num3 = 0;
-			UISprite[] array2 = barSet2;
-			int num4 = array2.Length;
-			while (num3 < num4)
+			for (int i = 0; i < barSet2.Length; i++)
 			{
-				array2[num3].color = Color.black;
-				num3++;
+				barSet2[i].color = Color.black;
 			}
 			break;
 		}
 		case 2:
 		{
-			int num7 = 0;
-			UISprite[] array10 = barSet3;
-			int num8 = array10.Length;
-			while (num7 < num8)
+			for (int i = 0; i < barSet3.Length; i++)
 			{
-				array10[num7].color = Color.black;
-				num7++;
+				barSet3[i].color = Color.black;
 			}
 			break;
 		}
 		case 3:
 		{
-			int num9 = 0;
-			UISprite[] array4 = barSet4;
-			int num10 = array4.Length;
-			while (num9 < num10)
+			for (int i = 0; i < barSet4.Length; i++)
 			{
-				array4[num9].color = Color.black;
-				num9++;
+				barSet4[i].color = Color.black;
 			}
 			break;
 		}
@@ -876,17 +839,16 @@ public class Boss1 : MonoBehaviour
 		}
 		StartCoroutine(Rumble());
 		audio.PlayOneShot(bossDying);
-		int i = 0;
-		for (; i < 10; i++)
+		for (int i = 0; i < 10; i++)
 		{
 			// Ray origins are picked from every pivot of the tail. The ray array must hold at least
 			// 10 entries.
 			ray[i].transform.position = pivots[UnityEngine.Random.Range(0, pivots.Length)].transform.position;
 			ray[i].transform.LookAt(cam.transform);
-			int num = UnityEngine.Random.Range(0, 360);
+			int angle = UnityEngine.Random.Range(0, 360);
 			Quaternion localRotation = ray[i].transform.localRotation;
 			Vector3 eulerAngles = localRotation.eulerAngles;
-			eulerAngles.z = num;
+			eulerAngles.z = angle;
 			localRotation.eulerAngles = eulerAngles;
 			ray[i].transform.localRotation = localRotation;
 			ray[i].transform.localScale = Vector3.zero;
@@ -919,11 +881,9 @@ public class Boss1 : MonoBehaviour
 		Color fullColor = whiteFade.color;
 		fullColor.a = 1f;
 		whiteFade.color = fullColor;
-		GameObject[] array = ray;
-		int num5 = array.Length;
-		for (int j = 0; j < num5; j++)
+		for (int i = 0; i < ray.Length; i++)
 		{
-			array[j].SetActive(false);
+			ray[i].SetActive(false);
 		}
 		yield return new WaitForSeconds(0.1f);
 		// Stopping the rumble leaves the camera at its last shaken pose. The later LookAt pans
@@ -1014,17 +974,17 @@ public class Boss1 : MonoBehaviour
 		Globals.mS.CameraShakeLong();
 	}
 
-	public virtual IEnumerator RayGrowth(int num)
+	public virtual IEnumerator RayGrowth(int whichRay)
 	{
 		// The integer ranges give widths of 2 to 5 and heights of 2 to 4. Each ray grows over
 		// about one second.
 		float ranX = UnityEngine.Random.Range(2, 6);
 		float ranY = UnityEngine.Random.Range(2, 5);
-		float perc2 = 0f;
-		while (perc2 < 1f)
+		float perc = 0f;
+		while (perc < 1f)
 		{
-			ray[num].transform.localScale = Vector3.Lerp(Vector3.zero, new Vector3(ranX, ranY, 1f), Mathf.SmoothStep(0f, 1f, perc2));
-			perc2 += Time.deltaTime;
+			ray[whichRay].transform.localScale = Vector3.Lerp(Vector3.zero, new Vector3(ranX, ranY, 1f), Mathf.SmoothStep(0f, 1f, perc));
+			perc += Time.deltaTime;
 			yield return null;
 		}
 	}
@@ -1041,7 +1001,7 @@ public class Boss1 : MonoBehaviour
 			// This jitters the raw quaternion components instead of Euler angles. The size of the
 			// jitter grows with the intensity.
 			cam.transform.rotation = new Quaternion(originRotation.x + UnityEngine.Random.Range(0f - shake_intensity, shake_intensity) * 0.2f, originRotation.y + UnityEngine.Random.Range(0f - shake_intensity, shake_intensity) * 0.2f, originRotation.z + UnityEngine.Random.Range(0f - shake_intensity, shake_intensity) * 0.2f, originRotation.w + UnityEngine.Random.Range(0f - shake_intensity, shake_intensity) * 0.2f);
-			if (!(shake_intensity >= 0.1f))
+			if (shake_intensity < 0.1f)
 			{
 				// The intensity grows 0.0001 per frame and is capped near 0.1, so it reaches full
 				// strength only after about 1000 frames.
