@@ -269,7 +269,7 @@ public class TimerSystem : MonoBehaviour {
 			string fullInstructions = instructions.text;
 			string tempString = string.Empty;
 			int i = 0;
-			bool lol = false;
+			bool blipNext = false;
 
 			instructions.text = tempString;
 
@@ -283,9 +283,9 @@ public class TimerSystem : MonoBehaviour {
 				tempString += fullInstructions[i++];
 				instructions.text = tempString;
 				// The blip plays on every other character, which halves the sound rate.
-				if(lol)
+				if(blipNext)
 					audio.PlayOneShot(blip);
-				lol = !lol;
+				blipNext = !blipNext;
 				yield return new WaitForSeconds(0.015f);
 			}
 			instructions.text = fullInstructions;
@@ -362,8 +362,8 @@ public class TimerSystem : MonoBehaviour {
 		audio.PlayOneShot(thirtySecs, 0.8f);
 	}
 
-	public void TimerActive(bool daBool){
-		timerActive = daBool;
+	public void TimerActive(bool active){
+		timerActive = active;
 	}
 
 	IEnumerator FlashWarning()
