@@ -324,14 +324,14 @@ public class MenuMaster : MonoBehaviour
 	/// Only levels 3, 6, 8, 12, 14, 16, 18 and 23 set a virus sprite; other numbers still open the
 	/// panel but keep the last sprite. Level 23 reuses color 5.
 	/// </summary>
-	public void UnlockLevel(int num)
+	public void UnlockLevel(int level)
 	{
 		levelUnlockPanel.SetActive(true);
 		levelUnlockPanel.animation.Play();
 		
 		menuSound.PlayMenuSound(3);
 		
-		switch (num)
+		switch (level)
 		{
 			case 3:
 			unlockVirus.spriteName = "v_red";
@@ -377,11 +377,11 @@ public class MenuMaster : MonoBehaviour
 		}
 	}
 	
-	public IEnumerator UnlockAbility(int num)
+	public IEnumerator UnlockAbility(int level)
 	{
 		abilityUnlockPanel.SetActive(true);
 		abilityUnlockPanel.animation.Play();
-		switch (num)
+		switch (level)
 		{
 			case 4:
 			unlockAbilityIcon.spriteName = "AP_Cannon";
