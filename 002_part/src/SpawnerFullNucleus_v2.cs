@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class SpawnerFullNucleus_v2 : MonoBehaviour
@@ -101,8 +100,8 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		broken = false;
 		initialSpawn = true;
 		tutorialInverto = false;
-		StartCoroutine_Auto(VirusArraySetup());
-		StartCoroutine_Auto(InitialiseAura());
+		StartCoroutine(VirusArraySetup());
+		StartCoroutine(InitialiseAura());
 	}
 
 	public virtual IEnumerator InitialiseAura()
@@ -111,18 +110,16 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		// This array is static, so every spawner shares one occupancy table. It is indexed in the
 		// order FindGameObjectsWithTag returns the spots.
 		activePositions = new bool[SpawnPosTag.Length];
-		int i = 0;
-		while ((i < SpawnPosTag.Length))
+		for (int i = 0; i < SpawnPosTag.Length; i++)
 		{
 			pos = SpawnPosTag[i];
 			// Waits a frame before writing each id, so spot i is given myArrayId = i one frame
 			// after spot i-1.
 			yield return null;
-			((NucleusAura_v2)pos.GetComponent(typeof(NucleusAura_v2))).myArrayId = i;
-			i++;
+			pos.GetComponent<NucleusAura_v2>().myArrayId = i;
 		}
 		totalSlots = SpawnPosTag.Length;
-		StartCoroutine_Auto(InitialSpawn());
+		StartCoroutine(InitialSpawn());
 		yield break;
 	}
 
@@ -176,7 +173,7 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		if (repairBot)
 		{
 			count++;
-			StartCoroutine_Auto(ActivateRepairBot());
+			StartCoroutine(ActivateRepairBot());
 		}
 		// phase is the number of enabled types. It serves as the exclusive upper bound when
 		// picking from whichVirusToSpawn.
@@ -265,50 +262,49 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		// Clears the pending orb and starts the 20 s cooldown before another orb can be rolled.
 		orbCount = 0;
 		lastOrbTime = Time.time;
-		print(("Just finished an orb, and the time is now : " + lastOrbTime));
+		print("Just finished an orb, and the time is now : " + lastOrbTime);
 	}
 
 	public virtual void TutorialCheck()
 	{
-		tutorial tutorial = runTutorial;
-		if (tutorial == tutorial.bioclaw)
+		if (runTutorial == tutorial.bioclaw)
 		{
 			// tutorialForce holds a virusType index, matching the tooltip numbering.
 			tutorialForce = 4;
 		}
-		else if (tutorial == tutorial.lantern)
+		else if (runTutorial == tutorial.lantern)
 		{
 			tutorialForce = 3;
 		}
-		else if (tutorial == tutorial.red)
+		else if (runTutorial == tutorial.red)
 		{
 			tutorialForce = 4;
 		}
-		else if (tutorial == tutorial.green)
+		else if (runTutorial == tutorial.green)
 		{
 			tutorialForce = 5;
 		}
-		else if (tutorial == tutorial.blue)
+		else if (runTutorial == tutorial.blue)
 		{
 			tutorialForce = 6;
 		}
-		else if (tutorial == tutorial.orange)
+		else if (runTutorial == tutorial.orange)
 		{
 			tutorialForce = 8;
 		}
-		else if (tutorial == tutorial.bomb)
+		else if (runTutorial == tutorial.bomb)
 		{
 			tutorialForce = 9;
 		}
-		else if (tutorial == tutorial.pink)
+		else if (runTutorial == tutorial.pink)
 		{
 			tutorialForce = 7;
 		}
-		else if (tutorial == tutorial.fury)
+		else if (runTutorial == tutorial.fury)
 		{
 			tutorialForce = 10;
 		}
-		else if (tutorial == tutorial.inverto)
+		else if (runTutorial == tutorial.inverto)
 		{
 			tutorialInverto = true;
 		}
@@ -323,15 +319,14 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		}
 		// With inverto on, the last spot is already taken by SpawnInverto, so the fill loop stops
 		// one spot short.
-		int slots = !inverto ? totalSlots : totalSlots - 1;
-		int i = 0;
-		while ((i < slots))
+		int slots = inverto ? totalSlots - 1 : totalSlots;
+		for (int i = 0; i < slots; i++)
 		{
 			creepPos = SpawnPosTag[i];
 			lowPhase = 0;
 			// Warts is always written first in whichVirusToSpawn. Starting the range at 1 leaves
 			// warts out of the initial fill when it is enabled.
-			int gotWarts = !warts ? 0 : 1;
+			int gotWarts = warts ? 1 : 0;
 			if (runTutorial == tutorial.weed)
 			{
 				randSelect = whichVirusToSpawn[0];
@@ -360,10 +355,9 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 			creepPos.SendMessage("HasCreep");
 			usedSlot++;
 			yield return new WaitForSeconds(waitTime);
-			i++;
 		}
 		initialSpawn = false;
-		StartCoroutine_Auto(RespawnSpawnCheck());
+		StartCoroutine(RespawnSpawnCheck());
 		yield break;
 	}
 
@@ -373,7 +367,7 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.2f);
 		}
-		StartCoroutine_Auto(Respawn());
+		StartCoroutine(Respawn());
 		yield break;
 	}
 
@@ -412,7 +406,7 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 						rainbowChance = UnityEngine.Random.Range(0, 100);
 						if (rainbowChance < 3)
 						{
-							print(("ORB SUCCESS!! cuz chance was " + rainbowChance));
+							print("ORB SUCCESS!! cuz chance was " + rainbowChance);
 							orbCount++;
 							rainbowAura = true;
 						}
@@ -484,14 +478,12 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 
 	public virtual void KillAllVirus()
 	{
-		Transform pos = null;
-		int i;
-		StartCoroutine_Auto(Globals.mS.FlashWhite());
+		StartCoroutine(Globals.mS.FlashWhite());
 		Globals.mS.CameraShake();
 		Fireworks2();
-		for (i = 0; i < SpawnPosTag.Length; i++)
+		for (int i = 0; i < SpawnPosTag.Length; i++)
 		{
-			pos = SpawnPosTag[i].transform;
+			Transform pos = SpawnPosTag[i].transform;
 			Globals.sfx.PlaySound(4);
 			if (pos.childCount > 0)
 			{
@@ -504,16 +496,13 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 
 	public virtual IEnumerator Fireworks()
 	{
-		Vector3 pos = default(Vector3);
-		int i = 0;
-		while ((i < 20))
+		for (int i = 0; i < 20; i++)
 		{
 			// The int overload of Range excludes its maximum, so each axis lands in -3..2.
-			pos = new Vector3(UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(-3, 3));
+			Vector3 pos = new Vector3(UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(-3, 3), UnityEngine.Random.Range(-3, 3));
 			Globals.sfx.PlayDynamicSound(58, UnityEngine.Random.Range(0.9f, 1.2f));
 			Globals.fX.Fireworks(pos);
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.4f));
-			i++;
 		}
 		yield break;
 	}
@@ -532,7 +521,7 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		inverto.position = creepPos.transform.position;
 		inverto.rotation = creepPos.transform.rotation;
 		inverto.parent = creepPos.transform;
-		((CreepInverto)inverto.GetComponent(typeof(CreepInverto))).Initialise();
+		inverto.GetComponent<CreepInverto>().Initialise();
 		activePositions[totalSlots - 1] = true;
 		creepPos.SendMessage("HasCreep");
 		usedSlot++;
