@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Plays intros, background, boss and ending music on two sources: theBgmusic for loops and
@@ -135,7 +134,7 @@ public class SoundMaster : MonoBehaviour
 			IntroBeat.clip = intro3;
 			// Tracks 3 to 6, and the overtures, play at 0.7 when sound is on. With sound off, the
 			// 0 volume from CheckBGM is left alone.
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -150,7 +149,7 @@ public class SoundMaster : MonoBehaviour
 		case bgTrack.track4:
 			theBgmusic.clip = bgm4;
 			IntroBeat.clip = intro4;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -164,7 +163,7 @@ public class SoundMaster : MonoBehaviour
 		case bgTrack.track5:
 			theBgmusic.clip = bgm5;
 			IntroBeat.clip = intro5;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -178,7 +177,7 @@ public class SoundMaster : MonoBehaviour
 		case bgTrack.track6:
 			theBgmusic.clip = bgm6;
 			IntroBeat.clip = intro6;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -191,7 +190,7 @@ public class SoundMaster : MonoBehaviour
 			break;
 		case bgTrack.overture1:
 			theBgmusic.clip = ova1;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -201,7 +200,7 @@ public class SoundMaster : MonoBehaviour
 			break;
 		case bgTrack.overture2:
 			theBgmusic.clip = ova2;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -211,7 +210,7 @@ public class SoundMaster : MonoBehaviour
 			break;
 		case bgTrack.overture3:
 			theBgmusic.clip = ova3;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -221,7 +220,7 @@ public class SoundMaster : MonoBehaviour
 			break;
 		case bgTrack.overture4:
 			theBgmusic.clip = ova4;
-			if (Globals.soundOn == true)
+			if (Globals.soundOn)
 			{
 				IntroBeat.volume = 0.7f;
 				theBgmusic.volume = 0.7f;
@@ -516,18 +515,17 @@ public class SoundMaster : MonoBehaviour
 			return;
 		}
 		Globals.soundOn = !Globals.soundOn;
-		IntroBeat.volume = theBgmusic.volume = !Globals.soundOn ? 0 : 1;
-		print(RuntimeServices.op_Addition("DA VOLUME IZ : ", theBgmusic.volume));
+		IntroBeat.volume = theBgmusic.volume = Globals.soundOn ? 1 : 0;
+		print("DA VOLUME IZ : " + theBgmusic.volume);
 	}
 	
 	public virtual void CheckBGM()
 	{
-		bool _soundOn = Globals.soundOn;
-		print(RuntimeServices.op_Addition("Checking sound and it says : ", _soundOn));
-		IntroBeat.volume = theBgmusic.volume = !_soundOn ? 0 : 1;
+		print("Checking sound and it says : " + Globals.soundOn);
+		IntroBeat.volume = theBgmusic.volume = Globals.soundOn ? 1 : 0;
 		// Keeps the pause-sound icon in step with the saved sound setting. The icon shows on when
 		// sound is off.
-		pauseSoundIcon.Set(!_soundOn);
+		pauseSoundIcon.Set(!Globals.soundOn);
 	}
 
 }
