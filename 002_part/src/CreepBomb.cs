@@ -39,7 +39,7 @@ public class CreepBomb : MonoBehaviour {
 		
 		myRenderer = idle;
 		animation.Play("Growth2");
-		tempParent = (NucleusAura_v2) transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		
 		if(Globals.gameActive)
 			Globals.sfx.PlaySound(4);
@@ -137,7 +137,7 @@ public class CreepBomb : MonoBehaviour {
 		
 		// Registered a frame after the blast, so a bomb that joins the group this frame is counted
 		// after its neighbours have already received GetBombed.
-		MASTERSCRIPT.bombGroup.Add((CreepBomb)GetComponent(typeof(CreepBomb)));
+		MASTERSCRIPT.bombGroup.Add(GetComponent<CreepBomb>());
 		
 		Globals.mS.CheckerCounter("purple");
 		// The fourth tapped bomb in one combo sets off all bombs; only that bomb is marked final,
@@ -371,9 +371,8 @@ public class CreepBomb : MonoBehaviour {
 	#endregion
 	
 	#region injection
-	public IEnumerator Injected(int num){
-		bool foo = true;
-		if(Globals.mS.InjectionShoot() == foo){
+	public IEnumerator Injected(int slot){
+		if(Globals.mS.InjectionShoot()){
 			collider.enabled = false;
 			Globals.fX.redLaserShoot(transform.position, transform.rotation, tempParent.transform);
 		
@@ -382,15 +381,15 @@ public class CreepBomb : MonoBehaviour {
 		
 			myRenderer.enabled = false;
 			
-			// The num index picks the soft star effect slot; a tap always passes 0.
-			FxCommander.softStar[num].startColor = Color.green;
-			FxCommander.softStarBaby[num].startColor = Color.green;
+			// The slot index picks the soft star effect slot; a tap always passes 0.
+			FxCommander.softStar[slot].startColor = Color.green;
+			FxCommander.softStarBaby[slot].startColor = Color.green;
 		
-			FxCommander.softStar[num].transform.position = transform.position;
-			FxCommander.softStar[num].transform.rotation = transform.rotation;
-			FxCommander.softStar[num].transform.Translate( new Vector3(0, .4f, 0));
+			FxCommander.softStar[slot].transform.position = transform.position;
+			FxCommander.softStar[slot].transform.rotation = transform.rotation;
+			FxCommander.softStar[slot].transform.Translate( new Vector3(0, .4f, 0));
 			
-			FxCommander.softStar[num].Play();
+			FxCommander.softStar[slot].Play();
 			Globals.fX.InjectionVortex( transform );
 			
 			if(rainbow){

@@ -71,7 +71,7 @@ public class Creep4Eyes : MonoBehaviour {
         headCount = 0;
         for (int h = 1; h < 4; h++) myHead[h].localScale = new Vector3(.01f, .01f, .01f);
         reviving = rotate = iamOriginal = false;
-        tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+        tempParent = transform.parent.GetComponent<NucleusAura_v2>();
         animation.Play("Growth2");
         if (Globals.gameActive) Globals.sfx.PlaySound(4);
         bigSize = originalSize + new Vector3(.04f, .04f, .04f);
@@ -153,10 +153,9 @@ public class Creep4Eyes : MonoBehaviour {
         headCount = 0;
         // colliderSize is read at headCount and headCount + 4, so it needs at least 8 entries:
         // centers 0..3, then heights 4..7.
-        float x = colliderSize[headCount];
-        Vector3 y2 = myCollider.center;
-        y2.y = x;
-        myCollider.center = y2;
+        Vector3 center = myCollider.center;
+        center.y = colliderSize[headCount];
+        myCollider.center = center;
         myCollider.height = colliderSize[headCount + 4];
     }
 
@@ -205,10 +204,9 @@ public class Creep4Eyes : MonoBehaviour {
                 yield return null;
             }
             myHead[head].localScale = headSize;
-            float x = colliderSize[head];
-            Vector3 y = myCollider.center;
-            y.y = x;
-            myCollider.center = y;
+            Vector3 center = myCollider.center;
+            center.y = colliderSize[head];
+            myCollider.center = center;
             myCollider.height = colliderSize[head + 4];
         }
     }
@@ -261,7 +259,7 @@ public class Creep4Eyes : MonoBehaviour {
         void AuraFX() {
         // Clearing rotate also ends the blink and eye-wander coroutines.
         rotate = false;
-        ((Animator)myWarp.GetComponent(typeof(Animator))).SetTrigger("Activate");
+        myWarp.GetComponent<Animator>().SetTrigger("Activate");
     }
 
     // on correct hit
@@ -471,33 +469,31 @@ public class Creep4Eyes : MonoBehaviour {
             }
             Globals.fX.ClawParticle(transform);
             // Only the y scale is set to 1 after the claw.
-            int w = 1;
-            Vector3 t = transform.localScale;
-            t.y = w;
-            transform.localScale = t;
+            Vector3 scale = transform.localScale;
+            scale.y = 1;
+            transform.localScale = scale;
             tempParent.SpawnCreep2();
         }
     }
 
     // hit by injection
     public virtual
-        IEnumerator Injected(int num) {
-        bool checker = true;
+        IEnumerator Injected(int slot) {
         // The effects, the new virus and destruction all happen only when InjectionShoot returns
         // true.
-        if (Globals.mS.InjectionShoot() == checker) {
+        if (Globals.mS.InjectionShoot()) {
             collider.enabled = false;
             Globals.fX.redLaserShoot(transform.position, transform.rotation, tempParent.transform);
             yield return new WaitForSeconds(.1f);
             Globals.mS.CameraShake();
             myRenderer.enabled = false;
-            // num picks the FxCommander effect slot; TouchTap always passes 0.
-            FxCommander.softStar[num].startColor = Color.green;
-            FxCommander.softStarBaby[num].startColor = Color.green;
-            FxCommander.softStar[num].transform.position = transform.position;
-            FxCommander.softStar[num].transform.rotation = transform.rotation;
-            FxCommander.softStar[num].transform.Translate(new Vector3(0, .4f, 0));
-            FxCommander.softStar[num].Play();
+            // slot picks the FxCommander effect slot; TouchTap always passes 0.
+            FxCommander.softStar[slot].startColor = Color.green;
+            FxCommander.softStarBaby[slot].startColor = Color.green;
+            FxCommander.softStar[slot].transform.position = transform.position;
+            FxCommander.softStar[slot].transform.rotation = transform.rotation;
+            FxCommander.softStar[slot].transform.Translate(new Vector3(0, .4f, 0));
+            FxCommander.softStar[slot].Play();
             Globals.fX.InjectionVortex(transform);
             if (rainbow) {
                 Globals.fX.RemoveRainbow();
