@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -69,7 +68,7 @@ public class CreepInverto : MonoBehaviour
 
 	public virtual void Initialise()
 	{
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		Globals.sfx.PlaySound(4);
 		animation.Play();
 		nucleus = GameObject.FindGameObjectWithTag("Nucleus").renderer;
@@ -107,7 +106,7 @@ public class CreepInverto : MonoBehaviour
 				invert = true;
 				Invert(true);
 			}
-			else if (invert == true)
+			else
 			{
 				myBody.position = top.position;
 				yield return new WaitForSeconds(0.43f);
@@ -121,7 +120,7 @@ public class CreepInverto : MonoBehaviour
 
 	public virtual void Invert(bool option)
 	{
-		if (option == true)
+		if (option)
 		{
 			mainAtlas.SetTexture("_MainTex", texInvert);
 			mainAtlasHighlight.SetTexture("_MainTex", texInvert);
@@ -135,7 +134,7 @@ public class CreepInverto : MonoBehaviour
 			InvokeRepeating("GlowTime", 0, 0.05f);
 			myGlower.SetActive(true);
 		}
-		else if (!option)
+		else
 		{
 			mainAtlas.SetTexture("_MainTex", texNormal);
 			mainAtlasHighlight.SetTexture("_MainTex", texNormal);
@@ -167,7 +166,7 @@ public class CreepInverto : MonoBehaviour
 				flipSwitch = true;
 			}
 		}
-		else if (flipSwitch == true)
+		else
 		{
 			if (myGlower.transform.localScale.y > 4)
 			{
@@ -240,7 +239,7 @@ public class CreepLantern : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		yield return null;
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		animation.Play("Growth2");
 		// Computed after a frame's wait, giving 0.19 on each axis from the base of 0.14.
 		bigSize = originalSize + new Vector3(0.05f, 0.05f, 0.05f);
@@ -299,13 +298,13 @@ public class CreepLantern : MonoBehaviour
 
 	public virtual IEnumerator GrowSelect()
 	{
-		float i = 0f;
-		while (i < 1)
+		float t = 0f;
+		while (t < 1)
 		{
-			transform.localScale = Vector3.Lerp(originalSize, bigSize, Mathf.SmoothStep(0, 1, i));
+			transform.localScale = Vector3.Lerp(originalSize, bigSize, Mathf.SmoothStep(0, 1, t));
 			// At a rate of 16 per second the grow finishes in about 1/16 of a second, roughly four
 			// frames at 60 fps.
-			i += Time.deltaTime * 16;
+			t += Time.deltaTime * 16;
 			yield return null;
 		}
 	}
@@ -417,7 +416,7 @@ public class CreepLantern : MonoBehaviour
 		while (distance > dist)
 		{
 			// Shrinking by 3% per frame stops once x reaches 0.1.
-			if (!(transform.localScale.x <= 0.1f))
+			if (transform.localScale.x > 0.1f)
 			{
 				transform.localScale = transform.localScale * 0.97f;
 			}
@@ -425,7 +424,7 @@ public class CreepLantern : MonoBehaviour
 			distance = Vector3.Distance(transform.position, pinkMaster.position);
 			// Speed starts at zero and rises by 0.3 per frame, so the pull accelerates until the
 			// lantern is within pinkProxy of the pink master.
-			speed = speed + 0.3f;
+			speed += 0.3f;
 			yield return null;
 		}
 		Die();
@@ -463,35 +462,30 @@ public class CreepLantern : MonoBehaviour
 				Globals.spawner.OrbCountMinus();
 			}
 			Globals.fX.ClawParticle(transform);
-			int val;
-			Vector3 tempScale;
-			val = 1;
-			tempScale = transform.localScale;
+			Vector3 tempScale = transform.localScale;
 			// The y scale is set to an absolute 1, not a multiple of the current scale.
-			tempScale.y = val;
+			tempScale.y = 1;
 			transform.localScale = tempScale;
 			tempParent.SpawnCreep2();
 		}
 	}
 
-	public virtual IEnumerator Injected(int num)
+	public virtual IEnumerator Injected(int slot)
 	{
-		bool flag;
-		flag = true;
 		// Nothing happens unless InjectionShoot returns true.
-		if (Globals.mS.InjectionShoot() == flag)
+		if (Globals.mS.InjectionShoot())
 		{
 			collider.enabled = false;
 			Globals.fX.redLaserShoot(transform.position, transform.rotation, tempParent.transform);
 			yield return new WaitForSeconds(0.1f);
 			Globals.mS.CameraShake();
 			myRenderer.enabled = false;
-			FxCommander.softStar[num].startColor = Color.green;
-			FxCommander.softStarBaby[num].startColor = Color.green;
-			FxCommander.softStar[num].transform.position = transform.position;
-			FxCommander.softStar[num].transform.rotation = transform.rotation;
-			FxCommander.softStar[num].transform.Translate(new Vector3(0, 0.4f, 0));
-			FxCommander.softStar[num].Play();
+			FxCommander.softStar[slot].startColor = Color.green;
+			FxCommander.softStarBaby[slot].startColor = Color.green;
+			FxCommander.softStar[slot].transform.position = transform.position;
+			FxCommander.softStar[slot].transform.rotation = transform.rotation;
+			FxCommander.softStar[slot].transform.Translate(new Vector3(0, 0.4f, 0));
+			FxCommander.softStar[slot].Play();
 			Globals.fX.InjectionVortex(transform);
 			if (rainbow)
 			{
@@ -525,10 +519,8 @@ public class CreepLantern : MonoBehaviour
 		FxCommander.softStar[0].transform.position = transform.position;
 		FxCommander.softStar[0].transform.rotation = transform.rotation;
 		// The effect is placed one unit above the lantern in its parent's local space.
-		float num = (FxCommander.softStar[0].transform.localPosition.y + 1);
-		Vector3 pos;
-		pos = FxCommander.softStar[0].transform.localPosition;
-		pos.y = num;
+		Vector3 pos = FxCommander.softStar[0].transform.localPosition;
+		pos.y += 1;
 		FxCommander.softStar[0].transform.localPosition = pos;
 		FxCommander.softStar[0].Play();
 		yield return null;
