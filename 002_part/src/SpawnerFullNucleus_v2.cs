@@ -120,7 +120,6 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		}
 		totalSlots = SpawnPosTag.Length;
 		StartCoroutine(InitialSpawn());
-		yield break;
 	}
 
 	public virtual IEnumerator VirusArraySetup()
@@ -247,14 +246,12 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		TutorialCheck();
 		// Runs only after whichVirusToSpawn is fully filled.
 		Globals.mS.SetVirusArray();
-		yield break;
 	}
 
 	public virtual IEnumerator ActivateRepairBot()
 	{
 		yield return new WaitForSeconds(1);
 		Globals.mS.InitRepairBot();
-		yield break;
 	}
 
 	public virtual void OrbCountMinus()
@@ -358,7 +355,6 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 		}
 		initialSpawn = false;
 		StartCoroutine(RespawnSpawnCheck());
-		yield break;
 	}
 
 	public virtual IEnumerator RespawnSpawnCheck()
@@ -368,7 +364,6 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 		}
 		StartCoroutine(Respawn());
-		yield break;
 	}
 
 	public virtual IEnumerator Respawn()
@@ -473,7 +468,6 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 			}
 			yield return new WaitForSeconds(waitTime);
 		}
-		yield break;
 	}
 
 	public virtual void KillAllVirus()
@@ -504,7 +498,6 @@ public class SpawnerFullNucleus_v2 : MonoBehaviour
 			Globals.fX.Fireworks(pos);
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.1f, 0.4f));
 		}
-		yield break;
 	}
 
 	public virtual void Fireworks2()
