@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 
 [System.Serializable]
 public class CreepPurple : MonoBehaviour
@@ -95,7 +94,7 @@ public class CreepPurple : MonoBehaviour
 		{
 			selected = true;
 			MASTERSCRIPT.blueCombo++;
-			MASTERSCRIPT.blueGroup.Add((CreepPurple)GetComponent(typeof(CreepPurple)));
+			MASTERSCRIPT.blueGroup.Add(GetComponent<CreepPurple>());
 			
 			Globals.sfx.PlaySound(20);
 			
@@ -352,11 +351,10 @@ public class CreepPurple : MonoBehaviour
 		}
 	} // End of Claw
 	
-	public virtual IEnumerator Injected(int num)
+	public virtual IEnumerator Injected(int slot)
 	{
-		bool inject = true;
 		// Runs only when the injection shot fires; otherwise the tap does nothing.
-		if (Globals.mS.InjectionShoot() == inject)
+		if (Globals.mS.InjectionShoot())
 		{
 			collider.enabled = false;
 			Globals.fX.redLaserShoot(transform.position,transform.rotation,tempParent.transform);
@@ -365,14 +363,14 @@ public class CreepPurple : MonoBehaviour
 			Globals.mS.CameraShake();
 			myRenderer.enabled = false;
 			
-			// num picks which star effect in the shared pool is reused; Start taps pass 0.
-			FxCommander.softStar[num].startColor = Color.green;
-			FxCommander.softStarBaby[num].startColor = Color.green;
+			// slot picks which star effect in the shared pool is reused; Start taps pass 0.
+			FxCommander.softStar[slot].startColor = Color.green;
+			FxCommander.softStarBaby[slot].startColor = Color.green;
 	
-			FxCommander.softStar[num].transform.position = transform.position;
-			FxCommander.softStar[num].transform.rotation = transform.rotation;	
-			FxCommander.softStar[num].transform.Translate(new Vector3(0,0.4f,0));
-			FxCommander.softStar[num].Play();
+			FxCommander.softStar[slot].transform.position = transform.position;
+			FxCommander.softStar[slot].transform.rotation = transform.rotation;	
+			FxCommander.softStar[slot].transform.Translate(new Vector3(0,0.4f,0));
+			FxCommander.softStar[slot].Play();
 			Globals.fX.InjectionVortex(transform);
 			
 			if (rainbow)
