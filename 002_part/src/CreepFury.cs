@@ -34,13 +34,13 @@ public class CreepFury : MonoBehaviour {
 		// call.
 		yield return null;
 		rotate = false;
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent (typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2> ();
 		animation.Play ("Growth2");
 		if (Globals.gameActive)
 			Globals.sfx.PlaySound (4);
 		animation["Shoot"].speed = 2;
 		bigSize = originalSize + new Vector3 (0.05f, 0.05f, 0.05f);
-		myCollider = (SphereCollider)GetComponent (typeof(SphereCollider));
+		myCollider = GetComponent<SphereCollider> ();
 	}
 	
 	public virtual void PlayIdle () {
@@ -86,7 +86,7 @@ public class CreepFury : MonoBehaviour {
 		if (!creepActive) {
 			creepActive = true;
 			myCollider.radius = 0.38f;
-			MASTERSCRIPT.furyGroup.Add ((CreepFury)GetComponent (typeof(CreepFury)));
+			MASTERSCRIPT.furyGroup.Add (GetComponent<CreepFury> ());
 			StartCoroutine (GrowSelect ());
 			myRenderer.material = mat2;
 			Globals.fX.SplashRing (transform);
@@ -140,12 +140,12 @@ public class CreepFury : MonoBehaviour {
 			// The Slerp factor rises with timey, so the turn speeds up and lands exactly on
 			// tempRot once timey reaches 1, and the rotation is then set outright.
 			transform.rotation = Quaternion.Slerp (transform.rotation, tempRot, timey);
-			transform.localPosition = transform.localPosition = new Vector3 (transform.localPosition.x, origin + Mathf.PingPong (timey / 6.3f, 0.07f), transform.localPosition.z);
+			transform.localPosition = new Vector3 (transform.localPosition.x, origin + Mathf.PingPong (timey / 6.3f, 0.07f), transform.localPosition.z);
 			// At three times delta time the shot wind-up takes about a third of a second.
 			timey += Time.deltaTime * 3;
 			yield return null;
 		}
-		transform.localPosition = transform.localPosition = new Vector3 (transform.localPosition.x, origin, transform.localPosition.z);
+		transform.localPosition = new Vector3 (transform.localPosition.x, origin, transform.localPosition.z);
 		transform.rotation = tempRot;
 		shootRef.parent = transform;
 		originalShooter = true;
@@ -342,22 +342,21 @@ public class CreepFury : MonoBehaviour {
 		}
 	}
 	
-	public virtual IEnumerator Injected (int num) {
-		bool kaboom = true;
-		// Nothing happens unless InjectionShoot reports a hit; num picks which pooled softStar
+	public virtual IEnumerator Injected (int slot) {
+		// Nothing happens unless InjectionShoot reports a hit; slot picks which pooled softStar
 		// effect is used.
-		if (Globals.mS.InjectionShoot () == kaboom) {
+		if (Globals.mS.InjectionShoot ()) {
 			collider.enabled = false;
 			Globals.fX.redLaserShoot (transform.position, transform.rotation, tempParent.transform);
 			yield return new WaitForSeconds (0.1f);
 			Globals.mS.CameraShake ();
 			myRenderer.enabled = false;
-			FxCommander.softStar [num].startColor = Color.green;
-			FxCommander.softStarBaby [num].startColor = Color.green;
-			FxCommander.softStar [num].transform.position = transform.position;
-			FxCommander.softStar [num].transform.rotation = transform.rotation;
-			FxCommander.softStar [num].transform.Translate (new Vector3 (0, 0.4f, 0));
-			FxCommander.softStar [num].Play ();
+			FxCommander.softStar [slot].startColor = Color.green;
+			FxCommander.softStarBaby [slot].startColor = Color.green;
+			FxCommander.softStar [slot].transform.position = transform.position;
+			FxCommander.softStar [slot].transform.rotation = transform.rotation;
+			FxCommander.softStar [slot].transform.Translate (new Vector3 (0, 0.4f, 0));
+			FxCommander.softStar [slot].Play ();
 			Globals.fX.InjectionVortex (transform);
 			if (rainbow) {
 				Globals.fX.RemoveRainbow ();
@@ -388,7 +387,7 @@ public class CreepFury : MonoBehaviour {
 		FxCommander.softStar [0].transform.position = transform.position;
 		FxCommander.softStar [0].transform.rotation = transform.rotation;
 		// Raises the effect by one unit in local space after placing it at this piece.
-		FxCommander.softStar [0].transform.localPosition = FxCommander.softStar [0].transform.localPosition = new Vector3 (FxCommander.softStar [0].transform.localPosition.x, FxCommander.softStar [0].transform.localPosition.y + 1, FxCommander.softStar [0].transform.localPosition.z);
+		FxCommander.softStar [0].transform.localPosition = new Vector3 (FxCommander.softStar [0].transform.localPosition.x, FxCommander.softStar [0].transform.localPosition.y + 1, FxCommander.softStar [0].transform.localPosition.z);
 		FxCommander.softStar [0].Play ();
 		yield return null;
 		gameObject.SetActive (false);
