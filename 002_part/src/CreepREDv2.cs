@@ -23,7 +23,7 @@ public class CreepREDv2 : MonoBehaviour
 	public virtual void Start()
 	{
 		animation.Play("Growth2");
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		if (Globals.gameActive)
 		{
 			Globals.sfx.PlaySound(4);
@@ -118,7 +118,7 @@ public class CreepREDv2 : MonoBehaviour
 			Globals.sfx.PlaySound(20);
 			myRenderer.material = mat2;
 			MASTERSCRIPT.redCombo++;
-			MASTERSCRIPT.redGroup.Add((CreepREDv2)GetComponent(typeof(CreepREDv2)));
+			MASTERSCRIPT.redGroup.Add(GetComponent<CreepREDv2>());
 			StartCoroutine(GrowSelect());
 			StartCoroutine(Globals.fX.ComboSphere(transform.position));
 			Globals.mS.CheckerCounter("red");
@@ -168,7 +168,7 @@ public class CreepREDv2 : MonoBehaviour
 				// is skipped.
 				if (!pinkKill)
 				{
-					((Animator)transform.FindChild("RedSplash").GetComponent(typeof(Animator))).SetTrigger("Splash");
+					transform.FindChild("RedSplash").GetComponent<Animator>().SetTrigger("Splash");
 				}
 				tempParent.SpawnCreep2();
 				Destroy(gameObject, 1);
@@ -249,7 +249,7 @@ public class CreepREDv2 : MonoBehaviour
 		while (distance > dist)
 		{
 			// Shrinking stops near 0.1 so the blob stays visible while it is pulled in.
-			if (!(transform.localScale.x <= 0.1f))
+			if (transform.localScale.x > 0.1f)
 			{
 				transform.localScale = transform.localScale * 0.97f;
 			}
@@ -298,23 +298,22 @@ public class CreepREDv2 : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator Injected(int num)
+	public virtual IEnumerator Injected(int slot)
 	{
-		bool shot = true;
 		// The blob reacts only when InjectionShoot returns true; otherwise nothing happens.
-		if (Globals.mS.InjectionShoot() == shot)
+		if (Globals.mS.InjectionShoot())
 		{
 			collider.enabled = false;
 			Globals.fX.redLaserShoot(transform.position, transform.rotation, tempParent.transform);
 			yield return new WaitForSeconds(0.1f);
 			Globals.mS.CameraShake();
 			myRenderer.enabled = false;
-			FxCommander.softStar[num].startColor = Color.green;
-			FxCommander.softStarBaby[num].startColor = Color.green;
-			FxCommander.softStar[num].transform.position = transform.position;
-			FxCommander.softStar[num].transform.rotation = transform.rotation;
-			FxCommander.softStar[num].transform.Translate(new Vector3(0, 0.4f, 0));
-			FxCommander.softStar[num].Play();
+			FxCommander.softStar[slot].startColor = Color.green;
+			FxCommander.softStarBaby[slot].startColor = Color.green;
+			FxCommander.softStar[slot].transform.position = transform.position;
+			FxCommander.softStar[slot].transform.rotation = transform.rotation;
+			FxCommander.softStar[slot].transform.Translate(new Vector3(0, 0.4f, 0));
+			FxCommander.softStar[slot].Play();
 			Globals.fX.InjectionVortex(transform);
 			if (rainbow)
 			{
