@@ -26,9 +26,9 @@ public virtual IEnumerator Start()
 	// them up or registers itself.
 	yield return null;
 
-	tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+	tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 	if (Globals.gameActive) Globals.sfx.PlaySound(4);
-	MASTERSCRIPT.orangeGroup.Add((CreepQuadro)GetComponent(typeof(CreepQuadro)));
+	MASTERSCRIPT.orangeGroup.Add(GetComponent<CreepQuadro>());
 	Camping();
 	animation.Play("Growth2");
 	bigSize = (originalSize + new Vector3(0.04f, 0.04f, 0.04f)); 
@@ -294,25 +294,24 @@ if (!creepActive)
 	}
 }
 
-public virtual IEnumerator Injected(int num)
+public virtual IEnumerator Injected(int slot)
 {
-var yey = true;
 // The piece is only removed when InjectionShoot succeeds. It is then replaced by a tenseiVirus
 // under the same parent.
-if (Globals.mS.InjectionShoot() == yey)
+if (Globals.mS.InjectionShoot())
 	{
 	collider.enabled = false;
 	Globals.fX.redLaserShoot(transform.position, transform.rotation, tempParent.transform);
 	yield return new WaitForSeconds(0.1f);
 	Globals.mS.CameraShake();
 	myRenderer.enabled = false;
-	// num picks which shared softStar effect is reused. Ending always uses slot 0.
-	FxCommander.softStar[num].startColor = Color.green;
-	FxCommander.softStarBaby[num].startColor = Color.green;
-	FxCommander.softStar[num].transform.position = transform.position;
-	FxCommander.softStar[num].transform.rotation = transform.rotation;
-	FxCommander.softStar[num].transform.Translate(new Vector3(0,0.4f,0));
-	FxCommander.softStar[num].Play();
+	// slot picks which shared softStar effect is reused. Ending always uses slot 0.
+	FxCommander.softStar[slot].startColor = Color.green;
+	FxCommander.softStarBaby[slot].startColor = Color.green;
+	FxCommander.softStar[slot].transform.position = transform.position;
+	FxCommander.softStar[slot].transform.rotation = transform.rotation;
+	FxCommander.softStar[slot].transform.Translate(new Vector3(0,0.4f,0));
+	FxCommander.softStar[slot].Play();
 	Globals.fX.InjectionVortex(transform);
 	if (rainbow)
 		{
