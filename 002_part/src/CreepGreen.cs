@@ -26,7 +26,7 @@ public class CreepGreen : MonoBehaviour  {
 
 	public virtual void Start () {
 		animation.Play("Growth2");
-		tempParent = (NucleusAura_v2) transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		if(Globals.gameActive)
 			Globals.sfx.PlaySound(4);
 		// bigSize is 0.05 larger on each axis than originalSize, so 0.22 against 0.17.
@@ -86,7 +86,7 @@ public class CreepGreen : MonoBehaviour  {
 			ray = Camera.main.ScreenPointToRay(theTap.position);
 			if(Physics.Raycast(ray, out hit, 7.7f)){
 				if(hit.transform.CompareTag("Green")){
-					((CreepGreen) hit.transform.GetComponent(typeof(CreepGreen))).Select();
+					hit.transform.GetComponent<CreepGreen>().Select();
 				}
 			}
 			// Four linked pieces end the chain; charged is cleared here so the group kill is only
@@ -120,7 +120,7 @@ public class CreepGreen : MonoBehaviour  {
 	public virtual void  Select  () {
 		// Select is idempotent; a piece already in the group adds nothing to greenCombo or
 		// greenGroup.
-		if(selected == false){
+		if(!selected){
 			// The collider is turned off once selected, so the drag raycast cannot hit this piece
 			// again and count it twice toward greenCombo.
 			collider.enabled = false;
@@ -148,7 +148,7 @@ public class CreepGreen : MonoBehaviour  {
 
 			if(MASTERSCRIPT.greenCombo == 2)
 				Globals.mS.ComboGreen();
-			MASTERSCRIPT.greenGroup.Add(this.gameObject.GetComponent(typeof(CreepGreen)) as CreepGreen);
+			MASTERSCRIPT.greenGroup.Add(GetComponent<CreepGreen>());
 			Globals.mS.CheckerCounter("green");
 		}
 	}
@@ -282,24 +282,22 @@ public class CreepGreen : MonoBehaviour  {
 		Globals.fX.ClawParticle(transform);
 		// Only the Y scale is set to 1, which stretches the piece for the claw effect while X and
 		// Z stay as they were.
-		float yDown = 1;
-		transform.localScale = new Vector3(transform.localScale.x, yDown, transform.localScale.z);
+		transform.localScale = new Vector3(transform.localScale.x, 1, transform.localScale.z);
 		tempParent.SpawnCreep2();
 	}
-	public virtual IEnumerator Injected (int num) {
-		bool toggle = true;
-		if(Globals.mS.InjectionShoot() == toggle){
+	public virtual IEnumerator Injected (int slot) {
+		if(Globals.mS.InjectionShoot()){
 			collider.enabled = false;
 			Globals.fX.redLaserShoot(transform.position,transform.rotation,tempParent.transform);
 			yield return new WaitForSeconds(0.1f);
 			Globals.mS.CameraShake();
 			myRenderer.enabled = false;
-			FxCommander.softStar[num].startColor = Color.green;
-			FxCommander.softStarBaby[num].startColor = Color.green;
-			FxCommander.softStar[num].transform.position = transform.position;
-			FxCommander.softStar[num].transform.rotation = transform.rotation;
-			FxCommander.softStar[num].transform.Translate (new Vector3 (0,.4f,0));
-			FxCommander.softStar[num].Play();
+			FxCommander.softStar[slot].startColor = Color.green;
+			FxCommander.softStarBaby[slot].startColor = Color.green;
+			FxCommander.softStar[slot].transform.position = transform.position;
+			FxCommander.softStar[slot].transform.rotation = transform.rotation;
+			FxCommander.softStar[slot].transform.Translate (new Vector3 (0,.4f,0));
+			FxCommander.softStar[slot].Play();
 			Globals.fX.InjectionVortex(transform);
 			if(rainbow){
 				Globals.fX.RemoveRainbow();
