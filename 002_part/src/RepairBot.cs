@@ -27,7 +27,7 @@ public class RepairBot : MonoBehaviour {
 	public virtual IEnumerator Start () {
 
 		yield return null;
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		originalSize = transform.localScale;
 		bigSize = originalSize + new Vector3 (0.05f, 0.05f, 0.05f);
 		dead = rotate = false;
@@ -129,14 +129,14 @@ public class RepairBot : MonoBehaviour {
 
 			// Random.Range with ints leaves out the upper bound, giving indices 0 to 3 and 0 to 7,
 			// so softStar, softStarBaby and checkerColor need at least that many entries.
-			int thisGuy = Random.Range (0, 4);
-			int deColor = Random.Range (0, 8);
+			int slot = Random.Range (0, 4);
+			int colorIndex = Random.Range (0, 8);
 
-			FxCommander.softStar [thisGuy].startColor = Globals.mS.checkerColor [deColor];
-			FxCommander.softStarBaby [thisGuy].startColor = Globals.mS.checkerColor [deColor];
-			FxCommander.softStar [thisGuy].transform.position = myParticle.transform.position;
+			FxCommander.softStar [slot].startColor = Globals.mS.checkerColor [colorIndex];
+			FxCommander.softStarBaby [slot].startColor = Globals.mS.checkerColor [colorIndex];
+			FxCommander.softStar [slot].transform.position = myParticle.transform.position;
 
-			FxCommander.softStar [thisGuy].Play ();
+			FxCommander.softStar [slot].Play ();
 
 			myRenderer.enabled = false;
 			myLoop.enabled = false;
@@ -201,10 +201,9 @@ public class RepairBot : MonoBehaviour {
 		myRenderer.material = mat1;
 	}
 
-	public virtual IEnumerator Injected(int num) {
-		bool trust = true;
-		// Runs only if InjectionShoot returns true. The num argument is not used.
-		if (Globals.mS.InjectionShoot () == trust) {
+	public virtual IEnumerator Injected(int slot) {
+		// Runs only if InjectionShoot returns true. The slot argument is not used.
+		if (Globals.mS.InjectionShoot ()) {
 			collider.enabled = false;
 			Globals.fX.redLaserShoot (transform.position, transform.rotation, tempParent.transform);
 			yield return new WaitForSeconds (0.1f);
@@ -240,7 +239,7 @@ public class RepairBot : MonoBehaviour {
 
 			// Shrinks by 3% per frame until x reaches 0.1, so the bot never vanishes before it
 			// arrives.
-			if (!(transform.localScale.x <= 0.1f))
+			if (transform.localScale.x > 0.1f)
 				transform.localScale = transform.localScale * 0.97f;
 			transform.position = Vector3.MoveTowards (transform.position, pinkMaster.position, speed * Time.deltaTime);
 			distance = Vector3.Distance (transform.position, pinkMaster.position);
