@@ -183,7 +183,7 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 
 				// Green fires only when the mouse moved at least 0.3 axis units this step. A still
 				// pointer does not slice.
-				if(!blueHeld && !((Mathf.Abs(mouseX) + Mathf.Abs(mouseY)) < 0.3f))
+				if(!blueHeld && Mathf.Abs(mouseX) + Mathf.Abs(mouseY) >= 0.3f)
 				{
 					if(!imShootingBlue)
 					{
@@ -197,7 +197,7 @@ public class TapKillSlicerKeyboard : MonoBehaviour
 
 									// The pointer must move more than minPixelMove pixels from
 									// where it was pressed.
-									if(!((theTap - previous2DPosition).sqrMagnitude <= sqrMinPixelMove))
+									if((theTap - previous2DPosition).sqrMagnitude > sqrMinPixelMove)
 									{
 										distanceChecking = true;
 										lightMoved = true;
