@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class LevelSelect : MonoBehaviour {
 	public bool detectVirus;
@@ -40,19 +39,18 @@ public class LevelSelect : MonoBehaviour {
 		else {
 			// Active when lvl <= levelReached. For example, with levelReached 5, levels 1 to 5 are
 			// active.
-			buttonActive = ((lvl > PlayerPrefs.GetInt("levelReached")) ? (0) : (1)) != 0;
+			buttonActive = lvl <= PlayerPrefs.GetInt("levelReached");
 			myLabel.text = lvl.ToString();
-			myLabel.enabled = ((buttonActive) ? true : false);
-			myLock.enabled = (!(buttonActive) ? true : false);
-			myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
-			myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
-			myInside.enabled = ((buttonActive) ? true : false);
-			myTitle.enabled = ((buttonActive) ? true : false);
+			myLabel.enabled = buttonActive;
+			myLock.enabled = !buttonActive;
+			myButton.isEnabled = collider.enabled = buttonActive;
+			myInside.enabled = buttonActive;
+			myTitle.enabled = buttonActive;
 			// The title lookup uses lvl-1, so lvl must be 1 or more and no larger than the title
 			// array.
 			myTitle.text = RylusQuotes.title[lvl-1];
-			starParent.SetActive((buttonActive) ? true : false);
-			myFlashWhite.color = ((!buttonActive) ? (new Color(0, 0, 0, 0.75f)) : (insideColorOn));
+			starParent.SetActive(buttonActive);
+			myFlashWhite.color = !buttonActive ? new Color(0, 0, 0, 0.75f) : insideColorOn;
 			// Levels 10, 25 and 26 show a boss icon instead of a number.
 			if(lvl == 10 || lvl == 25 || lvl == 26) myLabel.enabled = false;
 			myAnim.enabled = false;
@@ -61,41 +59,41 @@ public class LevelSelect : MonoBehaviour {
 	}
 	public virtual IEnumerator StartUnlock() {
 		yield return new WaitForSeconds(0.2f);
-		((Animator)GetComponent(typeof(Animator))).SetTrigger("Unlock");
+		GetComponent<Animator>().SetTrigger("Unlock");
 		yield return null;
 	}
 	public virtual void UnlockLevel() {
 		menuSound.PlayMenuSound(2);
 		buttonActive = true;
 		myLabel.text = lvl.ToString();
-		myLabel.enabled = ((buttonActive) ? true : false);
+		myLabel.enabled = buttonActive;
 		
 		// Boss levels tint the icon, hide the number and play an extra sound.
 		if(lvl == 10 || lvl == 25 || lvl == 26) {
-			UISprite bossM = (UISprite)this.transform.FindChild("WhiteOverlay/BossIcon").GetComponent(typeof(UISprite));
+			UISprite bossM = this.transform.FindChild("WhiteOverlay/BossIcon").GetComponent<UISprite>();
 			bossM.color = new Color(.949f, .647f, 0);
 			myLabel.enabled = false;
 			menuSound.PlayMenuSound(7);
 		}
 		
-		myLock.enabled = (!(buttonActive) ? true : false);
-		myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
-		myInside.enabled = ((buttonActive) ? true : false);
-		if(detectVirus == true) {
+		myLock.enabled = !buttonActive;
+		myButton.isEnabled = collider.enabled = buttonActive;
+		myInside.enabled = buttonActive;
+		if(detectVirus) {
 			menuMaster.UnlockLevel(lvl);
 			myLabel.enabled = false;
 			StartCoroutine(VirusIconAnimate());
 		}
 		
-		if(detectAbility == true) {
+		if(detectAbility) {
 			StartCoroutine(menuMaster.UnlockAbility(lvl));
-			((UISprite)this.transform.FindChild("MyAbility").GetComponent(typeof(UISprite))).enabled = true;
+			this.transform.FindChild("MyAbility").GetComponent<UISprite>().enabled = true;
 			myFlashWhite.animation.Play();
 		}
 		
-		myTitle.enabled = ((buttonActive) ? true : false);
+		myTitle.enabled = buttonActive;
 		myTitle.text = RylusQuotes.title[lvl-1];
-		starParent.SetActive((buttonActive) ? true : false);
+		starParent.SetActive(buttonActive);
 		StartCoroutine(AnimateText());
 		StarCheck();
 	}
@@ -103,7 +101,7 @@ public class LevelSelect : MonoBehaviour {
 		// The icon starts at the object tagged "SpawnPos". After 3 s it glides back to its stored
 		// local position and scale over about 1 s, depending on the frame time.
 		GameObject iconRef = GameObject.FindGameObjectWithTag("SpawnPos");
-		UISprite myIcon = (UISprite)this.transform.FindChild("MyVirus").GetComponent(typeof(UISprite));
+		UISprite myIcon = this.transform.FindChild("MyVirus").GetComponent<UISprite>();
 		Vector3 mySize = myIcon.transform.localScale;
 		Vector3 myPos = myIcon.transform.localPosition;
 		myIcon.transform.position = iconRef.transform.position;
@@ -136,10 +134,10 @@ public class LevelSelect : MonoBehaviour {
 	public virtual void StarCheck() {
 		// Stars earned range from 0 to 3. For example, 2 lights the first two stars and leaves the
 		// third empty.
-		int i = PlayerPrefs.GetInt("starsInLevel"+lvl);
-		for(int j = 0; j < 3; j++) {
-			if(i > j) stars[j].spriteName = "StarGlow";
-			else stars[j].spriteName = "StarEmpty";
+		int earned = PlayerPrefs.GetInt("starsInLevel"+lvl);
+		for(int i = 0; i < 3; i++) {
+			if(earned > i) stars[i].spriteName = "StarGlow";
+			else stars[i].spriteName = "StarEmpty";
 		}
 	}
 	public virtual void KilAnimator() {
