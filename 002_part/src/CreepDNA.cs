@@ -44,7 +44,7 @@ public class CreepDNA : MonoBehaviour {
         yield return null;
         // tempParent is only set after the first frame, and every path that spawns a replacement
         // goes through it.
-        tempParent = transform.parent.GetComponent(typeof(NucleusAura_v2)) as NucleusAura_v2;
+        tempParent = transform.parent.GetComponent<NucleusAura_v2>();
         if (Globals.gameActive) Globals.sfx.PlaySound(4);
     }
 
@@ -71,8 +71,7 @@ public class CreepDNA : MonoBehaviour {
             MASTERSCRIPT.generalKills++;
             MASTERSCRIPT.killType = -5;
             yield return new WaitForSeconds(.35f);
-            var divver = 1;
-            transform.localScale = new Vector3 ( transform.localScale.x , divver, transform.localScale.z);
+            transform.localScale = new Vector3 ( transform.localScale.x , 1, transform.localScale.z);
             tempParent.SpawnCreep2();
         }
     }
@@ -204,7 +203,7 @@ public class CreepDNA : MonoBehaviour {
         Globals.mS.CameraShake();
     }
 
-    public virtual IEnumerator Injected(int num) {
+    public virtual IEnumerator Injected(int slot) {
         // If InjectionShoot returns false, nothing changes and the collider stays on.
         if (Globals.mS.InjectionShoot()) {
             collider.enabled = false;
@@ -212,13 +211,13 @@ public class CreepDNA : MonoBehaviour {
             yield return new WaitForSeconds(.1f);
             Globals.mS.CameraShake();
             myRenderer.enabled = false;
-            // num indexes both softStar and softStarBaby; taps pass 0.
-            FxCommander.softStar[num].startColor = Color.green;
-            FxCommander.softStarBaby[num].startColor = Color.green;
-            FxCommander.softStar[num].transform.position = transform.position;
-            FxCommander.softStar[num].transform.rotation = transform.rotation;
-            FxCommander.softStar[num].transform.Translate(new Vector3(0, .4f, 0));
-            FxCommander.softStar[num].Play();
+            // slot indexes both softStar and softStarBaby; taps pass 0.
+            FxCommander.softStar[slot].startColor = Color.green;
+            FxCommander.softStarBaby[slot].startColor = Color.green;
+            FxCommander.softStar[slot].transform.position = transform.position;
+            FxCommander.softStar[slot].transform.rotation = transform.rotation;
+            FxCommander.softStar[slot].transform.Translate(new Vector3(0, .4f, 0));
+            FxCommander.softStar[slot].Play();
             // No SpawnCreep2 here; the new object goes under the same parent, and this one lasts
             // one more second.
             GameObject newCreepy = (GameObject)Instantiate(MASTERSCRIPT.tenseiVirus, transform.position, transform.rotation);

@@ -46,7 +46,7 @@ public class RainbowOrb : MonoBehaviour
 		originalSize = myQuad.localScale;
 		iamRainbow = false;
 		
-		tempParent = (NucleusAura_v2)transform.parent.GetComponent(typeof(NucleusAura_v2));
+		tempParent = transform.parent.GetComponent<NucleusAura_v2>();
 		
 		Globals.sfx.PlaySound(51);
 	}
@@ -131,7 +131,7 @@ public class RainbowOrb : MonoBehaviour
 		Globals.sfx.PlaySound(3);
 		Globals.sfx.PlaySound(Random.Range(12,18));
 		FxCommander.magicPoof.Play();
-		((Animator)myOrb.GetComponent(typeof(Animator))).SetTrigger("Explode");
+		myOrb.GetComponent<Animator>().SetTrigger("Explode");
 
 		MASTERSCRIPT.killType = 100;
 		Globals.spawner.OrbCountMinus();
@@ -206,7 +206,7 @@ public class RainbowOrb : MonoBehaviour
 				
 				rot = 1;
 
-				((Animator)myOrb.GetComponent(typeof(Animator))).enabled = true;
+				myOrb.GetComponent<Animator>().enabled = true;
 				Globals.sfx.PlaySound(0);
 				StartCoroutine(Globals.mS.FlashWhite());
 				Globals.mS.CameraShake();
