@@ -67,13 +67,13 @@ public class FxCommander : MonoBehaviour {
 			softStar = softStars;
 			softStarBaby = new ParticleSystem[softStars.Length];
 			blueStar = blueStars;
-			magicPoof = (ParticleSystem)Camera.main.transform.FindChild("Rainbow_RefPoint/MagicPoof").GetComponent(typeof(ParticleSystem));
-			blueComboScript = (BlueKillBox)blueComboSphere.GetComponent(typeof(BlueKillBox));
-			splashRingAnim = (Animator)splashRing.GetComponent(typeof(Animator));
+			magicPoof = Camera.main.transform.FindChild("Rainbow_RefPoint/MagicPoof").GetComponent<ParticleSystem>();
+			blueComboScript = blueComboSphere.GetComponent<BlueKillBox>();
+			splashRingAnim = splashRing.GetComponent<Animator>();
 			yield return new WaitForSeconds(Time.deltaTime);
 			int i = 0;
 			foreach(ParticleSystem s in softStars) {
-				softStarBaby[i] = (ParticleSystem)s.transform.FindChild("Bubbles").GetComponent(typeof(ParticleSystem));
+				softStarBaby[i] = s.transform.FindChild("Bubbles").GetComponent<ParticleSystem>();
 				i++;
 			}
 		}

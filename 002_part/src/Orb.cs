@@ -26,7 +26,7 @@ public class Orb : MonoBehaviour
 
 	public virtual IEnumerator  Start (){
 		mainCam = Camera.main;
-		cellRef = (mainCam.transform.FindChild("ORB_RefPoint")).transform;
+		cellRef = mainCam.transform.FindChild("ORB_RefPoint");
 		// Boss references are filled after 1 s, so EnableMe in a boss fight before then finds them
 		// null.
 		yield return new WaitForSeconds(1);
@@ -34,13 +34,13 @@ public class Orb : MonoBehaviour
 		{
 			if(Globals.boss1Active || Globals.boss3Active)
 			{
-				theBoss = (GameObject.FindWithTag("Boss1Head").GetComponent(typeof(Boss1)) as Boss1);
+				theBoss = GameObject.FindWithTag("Boss1Head").GetComponent<Boss1>();
 				bossHead = theBoss.transform;
 			}
 			
 			if(Globals.boss2Active || Globals.boss4Active)
 			{
-				theSecondBoss = (GameObject.FindWithTag("Boss2Head").GetComponent(typeof(Boss1)) as Boss1);
+				theSecondBoss = GameObject.FindWithTag("Boss2Head").GetComponent<Boss1>();
 				bossHead2 = theSecondBoss.transform;
 			}
 		}
@@ -115,7 +115,6 @@ public class Orb : MonoBehaviour
 
 	public virtual IEnumerator  OrbActive (bool sound)
 	{
-		Vector3 moveDir;
 		dnaRoot.localEulerAngles = new Vector3(-90,180,0);
 		distance = Vector3.Distance(transform.position, moveToRef.position);
 		Quaternion targetRotation = default(Quaternion);
@@ -144,7 +143,7 @@ public class Orb : MonoBehaviour
 	
 		// Arrival with sound at a boss part hits that part; every other arrival, such as one at the
 		// reference point near the camera, is reported to the timer.
-		if(Globals.bossFight && sound != false && moveToRef != cellRef)
+		if(Globals.bossFight && sound && moveToRef != cellRef)
 		{
 			if(whichBoss==0)
 				StartCoroutine(theBoss.GetHit(bossBodyPart)); // blinking eyes
