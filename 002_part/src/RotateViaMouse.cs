@@ -35,7 +35,7 @@ public class RotateViaMouse : MonoBehaviour
 			meCanRelease = true;
 		}
 		
-		if (Input.GetMouseButtonUp(2) && meCanRelease == true)
+		if (Input.GetMouseButtonUp(2) && meCanRelease)
 		{
 			placing = false;
 			finalPlacing = true;

@@ -21,7 +21,7 @@ public class RotateViaTouch : MonoBehaviour
 	private Touch finger1;
 	private Touch finger2;
 	[NonSerialized]
-	public static bool meCanRelease = new bool();
+	public static bool meCanRelease;
 
 
 	public virtual void Update()
@@ -30,7 +30,7 @@ public class RotateViaTouch : MonoBehaviour
 			transform.Rotate(new Vector3(Input.GetAxis("Vertical") * 3, -Input.GetAxis("Horizontal") * 3, 0), Space.World);
 		
 		// Clears the shared rotating flag once no finger is on the screen.
-		if (Input.touchCount == 0 && MASTERSCRIPT.ballRotating == true)
+		if (Input.touchCount == 0 && MASTERSCRIPT.ballRotating)
 			MASTERSCRIPT.ballRotating = false;
         
 		// Only a two-finger gesture rotates the object, and only the first finger's movement sets

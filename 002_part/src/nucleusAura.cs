@@ -48,9 +48,8 @@ public class NucleusAura : MonoBehaviour
 
 	public IEnumerator  HealthCheck()
 	{
-		int tempInt;
 		// Health is only ever 1, 2 or 3 here; any other value leaves material and layer unchanged.
-		switch((tempInt = health))
+		switch(health)
 		{
 			case 1:
 				auraRender.material = AuraRed;
@@ -169,7 +168,7 @@ public class NucleusAura : MonoBehaviour
 			bot.transform.parent = transform;
 			bot.transform.Translate(0, 0.06f, 0);
 		}
-		else if ((!underRepair) && (!hasCreep) && (health == 3) && (healable == true))
+		else if ((!underRepair) && (!hasCreep) && (health == 3) && (healable))
 		{
 			healable = false;
 			MASTERSCRIPT.deathCreep = transform.position;
