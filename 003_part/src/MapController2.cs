@@ -41,7 +41,7 @@ public class MapController2 : MonoBehaviour {
 	/// <summary>
 	/// White with alpha 0; only its alpha changes, fading the cover material in and out.
 	/// </summary>
-	Color wite = new Color(1,1,1,0);
+	Color coverColor = new Color(1,1,1,0);
 	
 	public void SelectWorld1(){ SelectWorld(0); }
 	public void SelectWorld2(){ SelectWorld(1); }
@@ -85,8 +85,8 @@ public class MapController2 : MonoBehaviour {
 		{
 			// The last step can push t past 1, so alpha may end slightly above 1 or below 0.
 			t += Time.deltaTime * 10;
-			wite.a = t;
-			tableCover.color = wite;
+			coverColor.a = t;
+			tableCover.color = coverColor;
 			
 			yield return null;
 		}
@@ -98,8 +98,8 @@ public class MapController2 : MonoBehaviour {
 		while(t < 1)
 		{
 			t += Time.deltaTime * 10;
-			wite.a = 1-t;
-			tableCover.color = wite;
+			coverColor.a = 1-t;
+			tableCover.color = coverColor;
 			
 			yield return null;
 		}
@@ -124,11 +124,11 @@ public class MapController2 : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Num indexes nucleus and worldButton, so it must be below both lengths.
+	/// Chapter indexes nucleus and worldButton, so it must be below both lengths.
 	/// </summary>
-	public void UnlockNucleus(int num)
+	public void UnlockNucleus(int chapter)
 	{
-		nucleusToUnlock = num;
+		nucleusToUnlock = chapter;
 		StartCoroutine(UnlockNucleuso());
 	}
 
