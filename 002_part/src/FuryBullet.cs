@@ -25,7 +25,7 @@ public class FuryBullet : MonoBehaviour {
 	
 	public void OnTriggerEnter (Collider other) {
 
-        if (other.tag == "Fury") ((CreepFury)other.GetComponent(typeof(CreepFury))).BulletHit();
+        if (other.tag == "Fury") other.GetComponent<CreepFury>().BulletHit();
 
 	}
 

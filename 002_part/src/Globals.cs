@@ -50,7 +50,6 @@ public class Globals : MonoBehaviour {
 	/// without a lookup.
 	/// </summary>
 	public virtual void Awake() {
-		bool t = true;
 		mS = theMaster;
 		fX = theFxCommander;
 		sfx = theSoundMaster;
@@ -64,7 +63,7 @@ public class Globals : MonoBehaviour {
 		arcadeMode = isArcadeMode;
 		
 		boss1Active = boss2Active = boss3Active = boss4Active = false;
-		if(arcadeMode == t) SetArcadeReq();
+		if(arcadeMode) SetArcadeReq();
 	}
 	public virtual void GameOver() {
 		gameActive = false;
