@@ -74,11 +74,8 @@ public class ComboScore_v2 : MonoBehaviour {
                 // Facing the camera every frame keeps the text readable while it rises.
                 transform.LookAt(mainCam);
                 transform.Translate(new Vector3(0,0.3f*Time.deltaTime,0));
-                float t1;
-                float t2 = t1 = t;
                 Color tmp     = myTextMesh.color;
-                float alpha;
-                tmp.a = alpha = t2;
+                tmp.a = t;
                 myTextMesh.color = tmp;
                 t -= Time.deltaTime;
                 yield return null;

@@ -39,11 +39,8 @@ public class ComboScore_v3 : MonoBehaviour {
             // the time left.
             while(t > 0) {
                 transform.Translate(new Vector3(0,0.3f*Time.deltaTime,0));
-                float t1;
-                float t2 = t1 = t;
                 Color tmp     = myMaterial.color;
-                float alpha;
-                tmp.a = alpha = t2;
+                tmp.a = t;
                 myMaterial.color = tmp;
                 t -= Time.deltaTime;
                 yield return null;
