@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class LevelSelectCUTSCENE : MonoBehaviour {
 	public bool buttonActive;
@@ -17,31 +16,30 @@ public class LevelSelectCUTSCENE : MonoBehaviour {
 	public UISprite myFlashWhite;
 	public virtual void CheckIfActive() {
 		// Active when lvl <= levelReached, the same rule as level buttons.
-		buttonActive = ((lvl > PlayerPrefs.GetInt("levelReached")) ? (0) : (1)) != 0;
-		myButton.isEnabled = ((buttonActive) ? true : false);
-		myButton.isEnabled = ((buttonActive) ? true : false);
-		myTitle.enabled = ((buttonActive) ? true : false);
-		myFlashWhite.color = ((!buttonActive) ? (new Color(0, 0, 0, 0.75f)) : (insideColor));
+		buttonActive = lvl <= PlayerPrefs.GetInt("levelReached");
+		myButton.isEnabled = buttonActive;
+		myTitle.enabled = buttonActive;
+		myFlashWhite.color = !buttonActive ? new Color(0, 0, 0, 0.75f) : insideColor;
 	}
 	public virtual void UnlockLevel() {
 		buttonActive = true;
-		myButton.isEnabled = collider.enabled = ((buttonActive) ? true : false);
-		myFlashWhite.color = ((!buttonActive) ? (new Color(0, 0, 0, 0.75f)) : (insideColor));
-		myTitle.enabled = ((buttonActive) ? true : false);
+		myButton.isEnabled = collider.enabled = buttonActive;
+		myFlashWhite.color = !buttonActive ? new Color(0, 0, 0, 0.75f) : insideColor;
+		myTitle.enabled = buttonActive;
 		StartCoroutine(AnimateText());
 	}
 	public virtual IEnumerator AnimateText() {
 		// Replays whatever text the title already holds, instead of reading from the title table.
-		string name = myTitle.text;
+		string fullText = myTitle.text;
 		int i = 0;
 		string str = String.Empty;
-		while(i < name.Length)
+		while(i < fullText.Length)
  		{
-    	 	str += name[i++];
+    	 	str += fullText[i++];
 			myTitle.text = str;
 			yield return new WaitForSeconds(0.02f);
 		}
-		myTitle.text = name;
+		myTitle.text = fullText;
 	}
 	public virtual void LoadLevel() {
 		if(buttonActive) {
