@@ -24,12 +24,10 @@ public class MonitorManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator _InitWhites()
 	{
-		int num = blacks.Length;
+		for (int i = 0; i < blacks.Length; i++)		{
 
-		for (int a = 0; a < num; a++)		{
-
-			blacks[a].SetActive(false);
-			whites[a].SetActive(true);
+			blacks[i].SetActive(false);
+			whites[i].SetActive(true);
 			yield return new WaitForSeconds(0.3f);
 		}
 
