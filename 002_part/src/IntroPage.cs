@@ -5,7 +5,7 @@ public class IntroPage : MonoBehaviour {
 
 	public GameObject blinkText;
 
-	int yeh;
+	int blinkState;
 
 	public void Start() {
 		// Toggles every half second, so the prompt completes one on/off cycle per second.
@@ -23,16 +23,16 @@ public class IntroPage : MonoBehaviour {
 	
 	public void BlinkText() {
 		
-		switch (yeh) {
+		switch (blinkState) {
 
 		case 0: {
 			blinkText.SetActive(true);
-		    yeh = 1;
+		    blinkState = 1;
 			break;
 		}
 		case 1: {
 			blinkText.SetActive(false);
-			yeh = 0;
+			blinkState = 0;
 			break;
 		}
 		}

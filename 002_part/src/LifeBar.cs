@@ -3,7 +3,7 @@ using System.Collections;
 
 public class LifeBar : MonoBehaviour {
 	
-	private float number = 0.99f;
+	private float cutoff = 0.99f;
 	public GameObject myRing;
 	public ParticleSystem mySparky;
 	
@@ -23,14 +23,14 @@ public class LifeBar : MonoBehaviour {
 	}
 	
 	IEnumerator Yep () {
-		renderer.material.SetFloat("_Cutoff", number);
+		renderer.material.SetFloat("_Cutoff", cutoff);
 		yield return new WaitForSeconds(4);
 		mySparky.Play ();
 		yield return new WaitForSeconds(1);
 		// Cutoff drops from 0.99 to just above zero, revealing the bar gradually.
-		while (number > 0) {
-			renderer.material.SetFloat("_Cutoff", number);
-			number -= 0.005f;
+		while (cutoff > 0) {
+			renderer.material.SetFloat("_Cutoff", cutoff);
+			cutoff -= 0.005f;
 			yield return null;
 		}
 	}
