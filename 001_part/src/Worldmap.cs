@@ -7,16 +7,16 @@ public class Worldmap : MonoBehaviour {
     public Transform ball4;
     public Transform ball5;
 
-    private float tt;
+    private float step;
 
     void FixedUpdate () {
 		// Inside FixedUpdate this returns the fixed timestep, so each ball turns 3 degrees per
 		// second.
-		tt = Time.deltaTime;
-		ball1.transform.Rotate (Vector3.up * 3 * tt);
-		ball2.transform.Rotate (Vector3.up * 3 * tt);
-		ball3.transform.Rotate (Vector3.up * 3 * tt);
-		ball4.transform.Rotate (Vector3.up * 3 * tt);
-		ball5.transform.Rotate (Vector3.up * 3 * tt);
+		step = Time.deltaTime;
+		ball1.transform.Rotate (Vector3.up * 3 * step);
+		ball2.transform.Rotate (Vector3.up * 3 * step);
+		ball3.transform.Rotate (Vector3.up * 3 * step);
+		ball4.transform.Rotate (Vector3.up * 3 * step);
+		ball5.transform.Rotate (Vector3.up * 3 * step);
 	}
 }

@@ -54,17 +54,17 @@ public class NucleusCode : MonoBehaviour
 	}
 
 	public virtual IEnumerator SpinRay (){	
-		float temp = 0.5f;
+		float scale = 0.5f;
 		sunBurst.SetActive(true);
 		tempColor.a = 0.3f;
 		sunBurst.renderer.material.SetColor("_TintColor", tempColor);
 		
 		// Scale grows from 0.5 to 2.5 at 2 per second, about 1 s, then the burst spins for as long
 		// as the coroutine lives.
-		while(temp < 2.5f)
+		while(scale < 2.5f)
 		{
-			sunBurst.transform.localScale = new Vector3(temp, temp, temp);
-			temp += (Time.deltaTime*2f);
+			sunBurst.transform.localScale = new Vector3(scale, scale, scale);
+			scale += (Time.deltaTime*2f);
 			sunBurst.transform.Rotate(new Vector3(0, -12*Time.deltaTime, 0));
 			yield return null;
 		}

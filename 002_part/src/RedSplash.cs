@@ -5,14 +5,14 @@ using System.Collections;
 public class RedSplash : MonoBehaviour
 {
 	float t;
-	Vector3 startSpeed, endSpeed;
+	Vector3 startScale, endScale;
 
 	public GameObject comboSphere;
 
 	public RedSplash()
 	{
-		startSpeed = new Vector3 (0, 0, 0);
-		endSpeed = new Vector3 (5.7f, 5.7f, 5.7f);
+		startScale = new Vector3 (0, 0, 0);
+		endScale = new Vector3 (5.7f, 5.7f, 5.7f);
 	}
 
 	public virtual void Start()
@@ -31,7 +31,7 @@ public class RedSplash : MonoBehaviour
 			// t rises by 6 per second, so scaling from 0 to 5.7 takes about a sixth of a second
 			// before the object is destroyed.
 			t += Time.deltaTime * 6;
-			transform.localScale = Vector3.Lerp(startSpeed, endSpeed, t);
+			transform.localScale = Vector3.Lerp(startScale, endScale, t);
 			yield return null;
 		}
 		
