@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Object = UnityEngine.Object;
-using Array = System.Array;
-using Math = System.Math;
 
 [Serializable]
 public class MASTERSCRIPT : MonoBehaviour
@@ -3035,19 +3032,19 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator FlashWhite()
     {
-        float tt = 0;
+        float time = 0;
         camFadePanel.color = Color.white;
         camFadePanel.enabled = true;
         var fullColor = camFadePanel.color;
         fullColor.a = 1;
         camFadePanel.color = fullColor;
-        while(tt < 1)
+        while(time < 1)
         {
             var fadeColor = camFadePanel.color;
-            var light = 1 - tt;
+            var light = 1 - time;
             fadeColor.a = light;
             camFadePanel.color = fadeColor;
-            tt += Time.deltaTime * 3;
+            time += Time.deltaTime * 3;
             yield return null;
         }
         var endColor = camFadePanel.color;
@@ -3061,33 +3058,33 @@ public class MASTERSCRIPT : MonoBehaviour
     /// </summary>
     public IEnumerator FlashWhiteInverto()
     {
-        float tt = 0;
+        float time = 0;
         camFadePanel.color = Color.white;
         var startColor = camFadePanel.color;
         startColor.a = 0;
         camFadePanel.color = startColor;
         camFadePanel.enabled = true;
-        while(tt < 1)
+        while(time < 1)
         {
             var fadeColor = camFadePanel.color;
-            float light = tt;
+            float light = time;
             fadeColor.a = light;
             camFadePanel.color = fadeColor;
-            tt += Time.deltaTime * 6;
+            time += Time.deltaTime * 6;
             yield return null;
         }
         var fullColor = camFadePanel.color;
         fullColor.a = 1;
         camFadePanel.color = fullColor;
         yield return new WaitForSeconds (0.2f);
-        tt = 0;
-        while(tt < 1)
+        time = 0;
+        while(time < 1)
         {
             var fadeColor = camFadePanel.color;
-            var light = 1 - tt;
+            var light = 1 - time;
             fadeColor.a = light;
             camFadePanel.color = fadeColor;
-            tt += Time.deltaTime * 3;
+            time += Time.deltaTime * 3;
             yield return null;
         }
         var endColor = camFadePanel.color;
